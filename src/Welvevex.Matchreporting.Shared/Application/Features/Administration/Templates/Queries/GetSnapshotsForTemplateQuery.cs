@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using AutoMapper.QueryableExtensions;
+using FluentValidation;
+using MediatR;
+using Microsoft.Extensions.Localization;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Exceptions.Base;
+using Welvevex.Matchreporting.Application.Interfaces;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Wrapper;
+
+namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Queries
+{
+    public class GetSnapshotsForTemplateQuery : IRequest<IResult<IEnumerable<SnapshotResponseItem>>>, IQuery
+    {
+        public GetSnapshotsForTemplateQuery(Guid templateId)
+        {
+            TemplateId = templateId;
+        }
+
+        public Guid TemplateId { get; set; }
+        public string[] OrderBy { get; set; }
+        public string SearchString { get; set; }
+
+        public GetSnapshotsForTemplateQuery(Guid templateId, string orderBy, string searchString)
+        {
+            TemplateId = templateId;
+            SearchString = searchString;
+            if (string.IsNullOrEmpty(orderBy))
+            {
+                return;
+            }
+
+            OrderBy = orderBy.Split(',');
+        }
+    }
+
+    public class GetSnapshotsForTemplateQueryValidator : AbstractValidator<GetSnapshotsForTemplateQuery>
+    {
+        private readonly IStringLocalizer<GetSnapshotsForTemplateQueryValidator> _localizer;
+
+        public GetSnapshotsForTemplateQueryValidator(IStringLocalizer<GetSnapshotsForTemplateQueryValidator> localizer)
+        {
+            _localizer = localizer;
+
+            RuleFor(x => x.TemplateId).NotEmpty();
+
+            RuleFor(x => x.SearchString).MaximumLength(50);
+        }
+    }
+}

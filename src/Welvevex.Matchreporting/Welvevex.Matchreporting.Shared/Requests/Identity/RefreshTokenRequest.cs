@@ -1,0 +1,7 @@
+namespace Welvevex.Matchreporting.Application.Requests.Identity;
+
+public class RefreshTokenRequest
+{
+    public string Token { get; set; } = default!;
+    public string RefreshToken { get; set; } = default!;
+}

@@ -1,0 +1,15 @@
+using FluentValidation;
+using Welvevex.Matchreporting.Application.Features.Administration.Templates.Models;
+
+namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
+
+public class CreateOrEditTemplateCommandValidator : AbstractValidator<CreateOrEditTemplateCommand>
+{
+    public CreateOrEditTemplateCommandValidator()
+    {
+        RuleFor(x => x.Title).NotEmpty().MaximumLength(30);
+        RuleFor(x => x.Description).MaximumLength(500);
+        RuleFor(x => x.Prefix).MaximumLength(5);
+        RuleFor(x => x.Form).SetValidator(new FormModelValidator());
+    }
+}

@@ -1,0 +1,11 @@
+using FluentValidation;
+
+namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
+
+public class DeleteInformationExchangeCommandValidator : AbstractValidator<DeleteInformationExchangeCommand>
+{
+    public DeleteInformationExchangeCommandValidator()
+    {
+        RuleFor(x => x.InformationExchangeId).NotEmpty();
+    }
+}

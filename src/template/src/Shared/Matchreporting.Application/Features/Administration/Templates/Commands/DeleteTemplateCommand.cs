@@ -1,0 +1,11 @@
+using System;
+using MediatR;
+using Welvevex.Matchreporting.Application.Interfaces;
+using Welvevex.Matchreporting.Application.Wrapper;
+
+namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
+
+public class DeleteTemplateCommand : IRequest<IResult>, ICommand
+{
+    public Guid TemplateId { get; set; }
+}

@@ -1,0 +1,38 @@
+using FluentValidation;
+using Microsoft.Extensions.Localization;
+using Welvevex.Matchreporting.Application.Features.Clubcenter.Models;
+using Welvevex.Matchreporting.Application.Interfaces;
+using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Core.Enums;
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Welvevex.Matchreporting.Application.Features.Clubcenter.Commands;
+
+public class CreateDownloadItemCommand : ICommand<IResult<DownloadItemResponse>>
+{
+    public string Title { get; set; }
+    public string Description { get; set; }
+    public string Category { get; set; }
+    public IEnumerable<DownloadItemAccessRole> AccessRoles { get; set; } = new List<DownloadItemAccessRole>();
+
+    public string Filename { get; set; }
+    public string ContentType { get; set; }
+    public long ContentLength { get; set; }
+    public Func<Stream> OpenContentStream { get; set; }
+}
+public class CreateDownloadItemCommandValidator : AbstractValidator<CreateDownloadItemCommand>
+{
+    public CreateDownloadItemCommandValidator(IStringLocalizer<CreateDownloadItemCommandValidator> localizer)
+    {
+        RuleFor(x => x.Title).NotEmpty();
+        RuleFor(x => x.Category).NotEmpty();
+        RuleFor(x => x.AccessRoles).NotEmpty();
+
+        RuleFor(x => x.Filename).NotEmpty().Matches("^[^~)('!*<>:;,?\"*|\\/\\s\\.]+\\.[A-z0-9]+$").WithMessage(localizer["Filename must not contain any spaces and have a file extension."]);
+        RuleFor(p => p.ContentType).NotEmpty();
+        RuleFor(x => x.ContentLength).NotEmpty();
+        RuleFor(x => x.OpenContentStream).NotEmpty();
+    }
+}
