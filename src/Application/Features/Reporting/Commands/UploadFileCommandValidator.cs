@@ -2,7 +2,7 @@ using FluentValidation;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands;
 
-public class UploadFileCommandValidator : AbstractValidator<CreateNewFileSASCommand>
+public class UploadFileCommandValidator : AbstractValidator<UploadFileCommand>
 {
     public UploadFileCommandValidator()
     {

@@ -1,5 +1,6 @@
 using Welvevex.Matchreporting.Application.Features.Models;
 using Welvevex.Matchreporting.Application.Features.Models.Matches;
+using Welvevex.Matchreporting.Application.Features.Reporting.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;

@@ -64,4 +64,30 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
         public string Description { get; set; }
         public IEnumerable<SnapshotResponseItem> Snapshots { get; set; }
     }
+
+    internal class GetPagedTemplatesQueryHandler : IRequestHandler<GetPagedTemplatesQuery, PaginatedResult<TemplateResponseItem>>
+    {
+        private readonly IMatchreportingContext _context;
+
+        public GetPagedTemplatesQueryHandler(IMatchreportingContext context)
+        {
+            _context = context;
+        }
+
+        public Task<PaginatedResult<TemplateResponseItem>> Handle(GetPagedTemplatesQuery request, CancellationToken cancellationToken)
+        {
+            var search = request.SearchString?.ToLower();
+            var query = _context.Templates
+                .Where(p => request.WithSnapshotsOnly != true || p.Snapshots.Any())
+                .Where(p => string.IsNullOrEmpty(search) || p.Title.ToLower().Contains(search) || p.Description.ToLower().Contains(search))
+                .Select(p => new TemplateResponseItem
+                {
+                    TemplateId = p.Id,
+                    Title = p.Title,
+                    Description = p.Description,
+                    Snapshots = p.Snapshots.OrderBy(s => s.Version).Select(s => new SnapshotResponseItem { TemplateId = s.TemplateId, Version = s.Version, Title = s.Title }).ToList()
+                });
+            return Task.FromResult(query.ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy));
+        }
+    }
 }

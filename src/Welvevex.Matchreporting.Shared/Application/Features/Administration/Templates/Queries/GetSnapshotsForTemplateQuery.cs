@@ -49,4 +49,24 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
             RuleFor(x => x.SearchString).MaximumLength(50);
         }
     }
+
+    internal class GetSnapshotsForTemplateQueryHandler : IRequestHandler<GetSnapshotsForTemplateQuery, IResult<IEnumerable<SnapshotResponseItem>>>
+    {
+        private readonly IMatchreportingContext _context;
+
+        public GetSnapshotsForTemplateQueryHandler(IMatchreportingContext context)
+        {
+            _context = context;
+        }
+
+        public async Task<IResult<IEnumerable<SnapshotResponseItem>>> Handle(GetSnapshotsForTemplateQuery request, CancellationToken cancellationToken)
+        {
+            var search = request.SearchString?.ToLower();
+            var query = _context.TemplateSnapshots
+                .Where(p => p.TemplateId == request.TemplateId)
+                .Where(p => string.IsNullOrEmpty(search) || p.Title.ToLower().Contains(search))
+                .Select(p => new SnapshotResponseItem { TemplateId = p.TemplateId, Version = p.Version, Title = p.Title });
+            return await Result<IEnumerable<SnapshotResponseItem>>.SuccessAsync(query.OrderBy(p => p.Version).OrderByDynamic(request.OrderBy).ToList());
+        }
+    }
 }

@@ -7,6 +7,7 @@ using Welvevex.Matchreporting.Application.Features.Administration.Templates.Mode
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Wrapper;
+using AutoMapper;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Queries
 {
@@ -14,5 +15,32 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
     {
         public Guid TemplateId { get; set; }
         public int Version { get; set; }
+    }
+
+    internal class GetTemplateSnapshotByIdQueryHandler : IRequestHandler<GetTemplateSnapshotByIdQuery, IResult<GetTemplateSnapshotByIdResponse>>
+    {
+        private readonly IMatchreportingContext _context;
+        private readonly IMapper _mapper;
+
+        public GetTemplateSnapshotByIdQueryHandler(IMatchreportingContext context, IMapper mapper)
+        {
+            _context = context;
+            _mapper = mapper;
+        }
+
+        public async Task<IResult<GetTemplateSnapshotByIdResponse>> Handle(GetTemplateSnapshotByIdQuery request, CancellationToken cancellationToken)
+        {
+            var template = await _context.Templates.FindAsync(new object[] { request.TemplateId }, cancellationToken) ?? throw new NotFoundException("Template not found.");
+            var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+            return await Result<GetTemplateSnapshotByIdResponse>.SuccessAsync(new GetTemplateSnapshotByIdResponse
+            {
+                TemplateId = snapshot.TemplateId,
+                Version = snapshot.Version,
+                VersionTitle = snapshot.Title,
+                Title = template.Title,
+                Description = template.Description,
+                Form = _mapper.Map<FormModel>(snapshot.Form)
+            });
+        }
     }
 }
