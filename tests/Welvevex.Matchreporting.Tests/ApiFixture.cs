@@ -2,6 +2,9 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands;
+using Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
+using Welvevex.Matchreporting.Application.Features.Administration.Templates.Models;
 using Welvevex.Matchreporting.Infrastructure;
 
 namespace Welvevex.Matchreporting.Tests;
@@ -57,6 +60,20 @@ public static class HttpClientExtensions
     }
 
     public static async Task<JsonElement> Get(this HttpClient client, string uri, int status = 200) => await Read(await client.GetAsync(uri), status);
+
+    /// <summary>A template with this form, its snapshot 1 and a report of it for the match, published unless told otherwise.</summary>
+    public static async Task<(Guid TemplateId, Guid ReportId)> CreateReport(this HttpClient admin, FormModel form, int? matchId, bool publish = true, string title = "Report")
+    {
+        var templateId = (await admin.Post("api/admin/templates/create-or-edit-template", new CreateOrEditTemplateCommand { Title = title, Prefix = "REP", Form = form })).Data<Guid>();
+        await admin.Post("api/admin/templates/make-snapshot", new MakeSnapshotCommand { TemplateId = templateId, Title = $"{title} v1" });
+        var reportId = (await admin.Post("api/admin/reports/create-report-from-snapshot", new CreateReportFromSnapshotCommand
+        {
+            Title = title, Description = "Test report", Prefix = "REP", TemplateId = templateId, Version = 1, MatchId = matchId, FixedDueDateUTC = DateTime.UtcNow.AddDays(7)
+        })).Data<Guid>();
+        if (publish)
+            await admin.Post("api/admin/reports/publish-report", new PublishReportCommand { ReportId = reportId });
+        return (templateId, reportId);
+    }
 
     /// <summary>The answer's "data", deserialized with the server's JSON options.</summary>
     public static T Data<T>(this JsonElement body) => body.GetProperty("data").Deserialize<T>(JsonDefaults.Options);

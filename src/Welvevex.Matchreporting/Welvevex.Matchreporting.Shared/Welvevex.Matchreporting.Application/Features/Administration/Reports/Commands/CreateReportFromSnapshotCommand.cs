@@ -4,6 +4,12 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Constants;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
+using Welvevex.Matchreporting.Application.Services;
+using Welvevex.Matchreporting.Core.Entities;
+using Welvevex.Matchreporting.Core.Enums;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands {
     public class CreateReportFromSnapshotCommand : ICommand<IResult<Guid>> {
@@ -45,6 +51,38 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
                 () => RuleFor(x => x.FixedDueDateUTC)
                 .NotEmpty());
             RuleFor(x => x.AutoSubmit);
+        }
+    }
+
+    internal class CreateReportFromSnapshotCommandHandler : IRequestHandler<CreateReportFromSnapshotCommand, IResult<Guid>> {
+        private readonly IMatchreportingContext _context;
+        private readonly IMatchdataService _matchdata;
+
+        public CreateReportFromSnapshotCommandHandler(IMatchreportingContext context, IMatchdataService matchdata) {
+            _context = context;
+            _matchdata = matchdata;
+        }
+
+        public async Task<IResult<Guid>> Handle(CreateReportFromSnapshotCommand request, CancellationToken cancellationToken) {
+            var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+            var match = request.MatchId.HasValue ? await _matchdata.GetMatchAsync(request.MatchId.Value) ?? throw new NotFoundException("Match not found.") : null;
+            var report = new Report {
+                Id = Guid.NewGuid(),
+                Title = request.Title,
+                Description = request.Description,
+                Prefix = request.Prefix,
+                TemplateId = snapshot.TemplateId,
+                Version = snapshot.Version,
+                MatchId = request.MatchId,
+                Form = snapshot.Form,
+                Status = ReportStatus.Draft,
+                DueDateUTC = FormExtensions.DueDate(request.FixedDueDateUTC, request.SyncDueDateFromMatchWithOffset, match),
+                SyncDueDateFromMatchWithOffset = request.SyncDueDateFromMatchWithOffset,
+                AutoSubmit = request.AutoSubmit
+            };
+            _context.Reports.Add(report);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result<Guid>.SuccessAsync(report.Id);
         }
     }
 }

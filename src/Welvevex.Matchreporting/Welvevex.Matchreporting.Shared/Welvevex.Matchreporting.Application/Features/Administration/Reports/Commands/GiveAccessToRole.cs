@@ -4,6 +4,9 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands {
 
@@ -31,4 +34,20 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
         }
     }
 
+    internal class GiveAccessToRoleCommandHandler : IRequestHandler<GiveAccessToRoleCommand, IResult<AccessResponseItem>> {
+        private readonly IMatchreportingContext _context;
+
+        public GiveAccessToRoleCommandHandler(IMatchreportingContext context) {
+            _context = context;
+        }
+
+        public async Task<IResult<AccessResponseItem>> Handle(GiveAccessToRoleCommand request, CancellationToken cancellationToken) {
+            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+            if (!report.AccessList.Any(p => p.Role == request.Role && p.Access == request.Access)) {
+                report.AccessList.Add(new AccessEntry { Role = request.Role, Access = request.Access, Description = request.Description });
+                await _context.SaveChangesAsync(cancellationToken);
+            }
+            return await Result<AccessResponseItem>.SuccessAsync(new AccessResponseItem { Role = request.Role, Access = request.Access, Description = request.Description });
+        }
+    }
 }
