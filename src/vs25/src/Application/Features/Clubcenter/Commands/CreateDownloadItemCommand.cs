@@ -7,6 +7,11 @@ using Welvevex.Matchreporting.Core.Enums;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using AutoMapper;
+using System.Linq;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Clubcenter.Commands;
 
@@ -34,5 +39,40 @@ public class CreateDownloadItemCommandValidator : AbstractValidator<CreateDownlo
         RuleFor(p => p.ContentType).NotEmpty();
         RuleFor(x => x.ContentLength).NotEmpty();
         RuleFor(x => x.OpenContentStream).NotEmpty();
+    }
+}
+
+internal class CreateDownloadItemCommandHandler : IRequestHandler<CreateDownloadItemCommand, IResult<DownloadItemResponse>>
+{
+    private readonly IMatchreportingContext _context;
+    private readonly IFileStorageService _fileStorage;
+    private readonly IMapper _mapper;
+
+    public CreateDownloadItemCommandHandler(IMatchreportingContext context, IFileStorageService fileStorage, IMapper mapper)
+    {
+        _context = context;
+        _fileStorage = fileStorage;
+        _mapper = mapper;
+    }
+
+    public async Task<IResult<DownloadItemResponse>> Handle(CreateDownloadItemCommand request, CancellationToken cancellationToken)
+    {
+        var item = new DownloadItem
+        {
+            Id = Guid.NewGuid(),
+            Title = request.Title,
+            Description = request.Description,
+            Category = request.Category,
+            AccessRoles = request.AccessRoles.ToList(),
+            Filename = request.Filename,
+            ContentType = request.ContentType,
+            Size = request.ContentLength,
+            LastUpdated = DateTime.UtcNow
+        };
+        await using (var stream = request.OpenContentStream())
+            await _fileStorage.UploadAsync($"clubcenter/{item.Id}", stream, request.ContentType);
+        _context.DownloadItems.Add(item);
+        await _context.SaveChangesAsync(cancellationToken);
+        return await Result<DownloadItemResponse>.SuccessAsync(_mapper.Map<DownloadItemResponse>(item));
     }
 }

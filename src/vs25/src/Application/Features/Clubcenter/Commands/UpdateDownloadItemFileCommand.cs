@@ -5,6 +5,10 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using System;
 using System.IO;
+using AutoMapper;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Clubcenter.Commands;
 
@@ -27,5 +31,32 @@ public class UpdateDownloadItemFileCommandValidator : AbstractValidator<UpdateDo
         RuleFor(p => p.ContentType).NotEmpty();
         RuleFor(x => x.ContentLength).NotEmpty();
         RuleFor(x => x.OpenContentStream).NotEmpty();
+    }
+}
+
+internal class UpdateDownloadItemFileCommandHandler : IRequestHandler<UpdateDownloadItemFileCommand, IResult<DownloadItemResponse>>
+{
+    private readonly IMatchreportingContext _context;
+    private readonly IFileStorageService _fileStorage;
+    private readonly IMapper _mapper;
+
+    public UpdateDownloadItemFileCommandHandler(IMatchreportingContext context, IFileStorageService fileStorage, IMapper mapper)
+    {
+        _context = context;
+        _fileStorage = fileStorage;
+        _mapper = mapper;
+    }
+
+    public async Task<IResult<DownloadItemResponse>> Handle(UpdateDownloadItemFileCommand request, CancellationToken cancellationToken)
+    {
+        var item = await _context.DownloadItems.FindAsync(new object[] { request.DownloadItemId }, cancellationToken) ?? throw new NotFoundException("Download item not found.");
+        await using (var stream = request.OpenContentStream())
+            await _fileStorage.UploadAsync($"clubcenter/{item.Id}", stream, request.ContentType);
+        item.Filename = request.Filename;
+        item.ContentType = request.ContentType;
+        item.Size = request.ContentLength;
+        item.LastUpdated = DateTime.UtcNow;
+        await _context.SaveChangesAsync(cancellationToken);
+        return await Result<DownloadItemResponse>.SuccessAsync(_mapper.Map<DownloadItemResponse>(item));
     }
 }
