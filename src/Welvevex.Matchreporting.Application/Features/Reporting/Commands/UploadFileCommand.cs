@@ -4,6 +4,7 @@ using MediatR;
 using Welvevex.Matchreporting.Application.Features.Reporting.Models.Answers;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 {
@@ -42,5 +43,33 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
         public long Size { get; set; }
 
         public Stream OpenStream() => _openStream();
+    }
+
+    internal class UploadFileCommandHandler : IRequestHandler<UploadFileCommand, IResult<FileDescriptorModel>>
+    {
+        private readonly IMediator _mediator;
+        private readonly IFileStorageService _storage;
+
+        public UploadFileCommandHandler(IMediator mediator, IFileStorageService storage)
+        {
+            _mediator = mediator;
+            _storage = storage;
+        }
+
+        public async Task<IResult<FileDescriptorModel>> Handle(UploadFileCommand request, CancellationToken cancellationToken)
+        {
+            var file = (await _mediator.Send(new CreateNewFileSASCommand
+            {
+                ReportId = request.ReportId,
+                QuestionId = request.QuestionId,
+                FieldId = request.FieldId,
+                UntrustedFilename = request.UntrustedFilename,
+                ContentType = request.ContentType,
+                Size = request.Size
+            }, cancellationToken)).Data;
+            await using (var stream = request.OpenStream())
+                await _storage.UploadAsync($"reports/{file.ReportId}/{file.FileId}", stream, file.ContentType);
+            return await Result<FileDescriptorModel>.SuccessAsync(new FileDescriptorModel(file.FileId, file.ContentType, file.Size, file.Filename, file.Filenumber));
+        }
     }
 }
