@@ -4,6 +4,7 @@ using Welvevex.Matchreporting.Application.Features.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Matchdata.Queries;
 
@@ -105,3 +106,63 @@ public class GetPagedTournamentsResponse
     public TournamentStatus Status { get; set; }
 }
 #endregion Tournaments
+
+internal class GetPagedMatchesQueryHandler : IRequestHandler<GetPagedMatchesQuery, PaginatedResult<GetPagedMatchesResponse>>
+{
+    private readonly IMatchdataService _matchdata;
+
+    public GetPagedMatchesQueryHandler(IMatchdataService matchdata)
+    {
+        _matchdata = matchdata;
+    }
+
+    public async Task<PaginatedResult<GetPagedMatchesResponse>> Handle(GetPagedMatchesQuery request, CancellationToken cancellationToken)
+    {
+        var matches = (await _matchdata.GetMatchesAsync())
+            .Where(p => string.IsNullOrEmpty(request.LeagueId) || p.LeagueId == request.LeagueId)
+            .Where(p => string.IsNullOrEmpty(request.TournamentId) || p.TournamentId == request.TournamentId)
+            .Where(p => p.HasTeamNamed(request.SearchString));
+        return matches.Select(p => new GetPagedMatchesResponse { Match = p }).AsQueryable().ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy);
+    }
+}
+
+internal class GetPagedTournamentsQueryHandler : IRequestHandler<GetPagedTournamentsQuery, PaginatedResult<GetPagedTournamentsResponse>>
+{
+    private readonly IMatchdataService _matchdata;
+
+    public GetPagedTournamentsQueryHandler(IMatchdataService matchdata)
+    {
+        _matchdata = matchdata;
+    }
+
+    public async Task<PaginatedResult<GetPagedTournamentsResponse>> Handle(GetPagedTournamentsQuery request, CancellationToken cancellationToken)
+    {
+        var matches = (await _matchdata.GetMatchesAsync()).ToList();
+        var tournaments = (await _matchdata.GetTournamentsAsync())
+            .Where(p => string.IsNullOrEmpty(request.LeagueId) || p.LeagueId == request.LeagueId)
+            .Where(p => string.IsNullOrEmpty(request.SearchString) || p.Name.Contains(request.SearchString, StringComparison.OrdinalIgnoreCase))
+            .Select(p => new GetPagedTournamentsResponse
+            {
+                TournamentId = p.TournamentId,
+                Name = p.Name,
+                Season = p.Season,
+                LeagueId = p.LeagueId,
+                League = p.League,
+                Status = GetStatus(matches.Where(m => m.TournamentId == p.TournamentId).ToList())
+            });
+        return tournaments.AsQueryable().ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy);
+    }
+
+    private static TournamentStatus GetStatus(List<MatchModel> matches) =>
+        !matches.Any(p => p.Status is MatchStatus.Running or MatchStatus.Finished) ? TournamentStatus.Planned
+        : matches.All(p => p.Status == MatchStatus.Finished) ? TournamentStatus.Finished
+        : TournamentStatus.Running;
+}
+
+internal static class MatchSearchExtensions
+{
+    public static bool HasTeamNamed(this MatchModel match, string searchString) =>
+        string.IsNullOrEmpty(searchString)
+        || match.HomeTeam?.Name?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true
+        || match.AwayTeam?.Name?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true;
+}
