@@ -3,6 +3,11 @@ using Welvevex.Matchreporting.Application.Features.Models;
 using Welvevex.Matchreporting.Application.Features.Reporting.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Application.Features.Matchdata.Queries;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
+using Welvevex.Matchreporting.Application.Services;
+using Microsoft.EntityFrameworkCore;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Queries;
 
@@ -83,5 +88,38 @@ public class GetPagedMatchesValidator : AbstractValidator<GetPagedReportsQuery>
 
         RuleFor(x => x.SearchString)
             .MaximumLength(50);
+    }
+}
+
+internal class GetPagedMatchesQueryHandler : IRequestHandler<GetPagedMatchesQuery, PaginatedResult<GetPagedMatchesResponse>>
+{
+    private readonly IMatchreportingContext _context;
+    private readonly ReportAccessService _access;
+    private readonly IMatchdataService _matchdata;
+
+    public GetPagedMatchesQueryHandler(IMatchreportingContext context, ReportAccessService access, IMatchdataService matchdata)
+    {
+        _context = context;
+        _access = access;
+        _matchdata = matchdata;
+    }
+
+    public async Task<PaginatedResult<GetPagedMatchesResponse>> Handle(GetPagedMatchesQuery request, CancellationToken cancellationToken)
+    {
+        var matches = (await _matchdata.GetMatchesAsync())
+            .Where(p => !request.FromDate.HasValue || p.DateUTC >= request.FromDate)
+            .Where(p => !request.ToDate.HasValue || p.DateUTC <= request.ToDate)
+            .Where(p => string.IsNullOrEmpty(request.LeagueId) || p.LeagueId == request.LeagueId)
+            .Where(p => string.IsNullOrEmpty(request.Season) || p.Season == request.Season)
+            .Where(p => !request.Matchday.HasValue || p.Matchday == request.Matchday)
+            .Where(p => p.HasTeamNamed(request.SearchString))
+            .ToList();
+        var matchIds = matches.Select(p => (int?)p.MatchId).ToList();
+        var viewable = await _access.ViewableAsync(await _context.Reports.Where(p => matchIds.Contains(p.MatchId)).ToListAsync(cancellationToken));
+        return matches
+            .Select(m => new GetPagedMatchesResponse { Match = m, Reports = viewable.Where(p => p.Report.MatchId == m.MatchId).Select(p => p.Report.ToResponseItem()).ToList() })
+            .Where(p => p.Reports.Any())
+            .AsQueryable()
+            .ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy);
     }
 }
