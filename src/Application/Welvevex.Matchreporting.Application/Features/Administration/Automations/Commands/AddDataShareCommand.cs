@@ -3,6 +3,10 @@ using MediatR;
 using Welvevex.Matchreporting.Application.Features.Administration.Automations.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Services;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Commands;
 
@@ -26,5 +30,42 @@ public class AddDataShareCommandValidator : AbstractValidator<AddDataShareComman
         RuleFor(x => x.SourceTemplateId).NotEmpty();
         RuleFor(x => x.SourceVersion).GreaterThan(0);
         RuleFor(x => x.SourceQuestionId).NotEmpty();
+    }
+}
+
+internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand, IResult<DataShareResponseItem>>
+{
+    private readonly IMatchreportingContext _context;
+
+    public AddDataShareCommandHandler(IMatchreportingContext context)
+    {
+        _context = context;
+    }
+
+    public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken)
+    {
+        var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+        var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { automation.TemplateId, automation.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var share = new DataShare
+        {
+            Id = Guid.NewGuid(),
+            QuestionId = request.QuestionId,
+            SourceTemplateId = request.SourceTemplateId,
+            SourceVersion = request.SourceVersion,
+            SourceQuestionId = request.SourceQuestionId
+        };
+        var texts = await _context.DescribeAsync(share, snapshot.Form);
+        automation.DataShares.Add(share);
+        await _context.SaveChangesAsync(cancellationToken);
+        return await Result<DataShareResponseItem>.SuccessAsync(new DataShareResponseItem
+        {
+            QuestionId = share.QuestionId,
+            QuestionText = texts.QuestionText,
+            SourceTemplateId = share.SourceTemplateId,
+            SourceVersion = share.SourceVersion,
+            SourceSnapshotTitle = texts.SourceSnapshotTitle,
+            SourceQuestionId = share.SourceQuestionId,
+            SourceQuestionText = texts.SourceQuestionText
+        });
     }
 }

@@ -2,6 +2,9 @@ using FluentValidation;
 using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Commands;
 
@@ -33,5 +36,35 @@ public class CreateAutomationCommandValidator : AbstractValidator<CreateAutomati
         RuleFor(x => x.FixedDueDateUTC)
             .NotEmpty()
             .When(x => !x.SyncDueDateFromMatchWithOffset.HasValue);
+    }
+}
+
+internal class CreateAutomationCommandHandler : IRequestHandler<CreateAutomationCommand, IResult<Guid>>
+{
+    private readonly IMatchreportingContext _context;
+
+    public CreateAutomationCommandHandler(IMatchreportingContext context)
+    {
+        _context = context;
+    }
+
+    public async Task<IResult<Guid>> Handle(CreateAutomationCommand request, CancellationToken cancellationToken)
+    {
+        _ = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var automation = new Automation
+        {
+            Id = Guid.NewGuid(),
+            Name = request.Name,
+            Description = request.Description,
+            TemplateId = request.TemplateId,
+            Version = request.Version,
+            PublishDaysBeforeDueDate = request.PublishDaysBeforeDueDate,
+            SyncDueDateFromMatchWithOffset = request.SyncDueDateFromMatchWithOffset,
+            FixedDueDateUTC = request.FixedDueDateUTC,
+            AutoSubmit = request.AutoSubmit
+        };
+        _context.Automations.Add(automation);
+        await _context.SaveChangesAsync(cancellationToken);
+        return await Result<Guid>.SuccessAsync(automation.Id);
     }
 }

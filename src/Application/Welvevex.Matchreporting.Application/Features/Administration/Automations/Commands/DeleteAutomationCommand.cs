@@ -2,6 +2,8 @@ using FluentValidation;
 using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Commands
 {
@@ -16,6 +18,24 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
         public DeleteAutomationCommandValidator()
         {
             RuleFor(x => x.AutomationId).NotEmpty();
+        }
+    }
+
+    internal class DeleteAutomationCommandHandler : IRequestHandler<DeleteAutomationCommand, IResult>
+    {
+        private readonly IMatchreportingContext _context;
+
+        public DeleteAutomationCommandHandler(IMatchreportingContext context)
+        {
+            _context = context;
+        }
+
+        public async Task<IResult> Handle(DeleteAutomationCommand request, CancellationToken cancellationToken)
+        {
+            var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+            _context.Automations.Remove(automation);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result.SuccessAsync();
         }
     }
 }

@@ -4,6 +4,11 @@ using Welvevex.Matchreporting.Application.Features.Administration.Templates.Mode
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using System.Collections.Generic;
+using AutoMapper;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
+using Welvevex.Matchreporting.Application.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Queries;
 
@@ -39,4 +44,56 @@ public class GetAutomationByIdResponse
     public ICollection<TournamentResponseItem> Tournaments { get; set; }
     public ICollection<AccessResponseItem> AccessList { get; set; }
     public ICollection<DataShareResponseItem> DataShares { get; set; }
+}
+
+internal class GetAutomationByIdQueryHandler : IRequestHandler<GetAutomationByIdQuery, IResult<GetAutomationByIdResponse>>
+{
+    private readonly IMatchreportingContext _context;
+    private readonly IMatchdataService _matchdata;
+    private readonly IMapper _mapper;
+
+    public GetAutomationByIdQueryHandler(IMatchreportingContext context, IMatchdataService matchdata, IMapper mapper)
+    {
+        _context = context;
+        _matchdata = matchdata;
+        _mapper = mapper;
+    }
+
+    public async Task<IResult<GetAutomationByIdResponse>> Handle(GetAutomationByIdQuery request, CancellationToken cancellationToken)
+    {
+        var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+        var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { automation.TemplateId, automation.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var response = new GetAutomationByIdResponse
+        {
+            AutomationId = automation.Id,
+            Name = automation.Name,
+            Description = automation.Description,
+            TemplateId = automation.TemplateId,
+            Version = automation.Version,
+            SnapshotTitle = snapshot.Title,
+            SnapshotDescription = snapshot.Description,
+            SnapshotForm = _mapper.Map<FormModel>(snapshot.Form),
+            PublishDaysBeforeDueDate = automation.PublishDaysBeforeDueDate,
+            SyncDueDateFromMatchWithOffset = automation.SyncDueDateFromMatchWithOffset,
+            FixedDueDateUTC = automation.FixedDueDateUTC,
+            AutoSubmit = automation.AutoSubmit,
+            Tournaments = (await _matchdata.GetTournamentsAsync()).Where(p => automation.TournamentIds.Contains(p.TournamentId)).ToList(),
+            AccessList = automation.AccessList.Select(p => new AccessResponseItem { PersonId = p.PersonId, Role = p.Role, Access = p.Access, Description = p.Description }).ToList()
+        };
+        foreach (var share in automation.DataShares)
+        {
+            var texts = await _context.DescribeAsync(share, snapshot.Form);
+            response.DataShares.Add(new DataShareResponseItem
+            {
+                QuestionId = share.QuestionId,
+                QuestionText = texts.QuestionText,
+                SourceTemplateId = share.SourceTemplateId,
+                SourceVersion = share.SourceVersion,
+                SourceSnapshotTitle = texts.SourceSnapshotTitle,
+                SourceQuestionId = share.SourceQuestionId,
+                SourceQuestionText = texts.SourceQuestionText
+            });
+        }
+        return await Result<GetAutomationByIdResponse>.SuccessAsync(response);
+    }
 }

@@ -13,3 +13,22 @@ public class AutomationResponseItem
     public string Name { get; set; }
     public string Description { get; set; }
 }
+
+internal class GetPagedAutomationQueryHandler : IRequestHandler<GetPagedAutomationQuery, PaginatedResult<AutomationResponseItem>>
+{
+    private readonly IMatchreportingContext _context;
+
+    public GetPagedAutomationQueryHandler(IMatchreportingContext context)
+    {
+        _context = context;
+    }
+
+    public Task<PaginatedResult<AutomationResponseItem>> Handle(GetPagedAutomationQuery request, CancellationToken cancellationToken)
+    {
+        var search = request.SearchString?.ToLower();
+        var query = _context.Automations
+            .Where(p => string.IsNullOrEmpty(search) || p.Name.ToLower().Contains(search) || p.Description.ToLower().Contains(search))
+            .Select(p => new AutomationResponseItem { AutomationId = p.Id, Name = p.Name, Description = p.Description });
+        return Task.FromResult(query.ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy));
+    }
+}

@@ -3,6 +3,8 @@ using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Commands
 {
@@ -18,6 +20,24 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
         {
         RuleFor(x => x.AutomationId).NotEmpty();
         RuleFor(x => x.TournamentId).NotEmpty();
+        }
+    }
+
+    internal class RemoveTournamentCommandHandler : IRequestHandler<RemoveTournamentCommand, IResult>
+    {
+        private readonly IMatchreportingContext _context;
+
+        public RemoveTournamentCommandHandler(IMatchreportingContext context)
+        {
+            _context = context;
+        }
+
+        public async Task<IResult> Handle(RemoveTournamentCommand request, CancellationToken cancellationToken)
+        {
+            var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+            automation.TournamentIds.Remove(request.TournamentId);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result.SuccessAsync();
         }
     }
 }

@@ -4,6 +4,8 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Automations.Commands
 {
@@ -21,6 +23,24 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
             RuleFor(x => x.AutomationId).NotEmpty();
             RuleFor(x => x.Access).IsInEnum();
             RuleFor(x => x.Role).IsInEnum();
+        }
+    }
+
+    internal class RevokeAccessFromRoleCommandHandler : IRequestHandler<RevokeAccessFromRoleCommand, IResult<Guid>>
+    {
+        private readonly IMatchreportingContext _context;
+
+        public RevokeAccessFromRoleCommandHandler(IMatchreportingContext context)
+        {
+            _context = context;
+        }
+
+        public async Task<IResult<Guid>> Handle(RevokeAccessFromRoleCommand request, CancellationToken cancellationToken)
+        {
+            var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+            automation.AccessList.RemoveAll(p => p.Role == request.Role && p.Access == request.Access);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result<Guid>.SuccessAsync(automation.Id);
         }
     }
 }
