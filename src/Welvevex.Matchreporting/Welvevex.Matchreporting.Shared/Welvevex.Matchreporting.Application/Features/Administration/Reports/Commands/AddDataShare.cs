@@ -4,6 +4,10 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Services;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands {
     public class AddDataShareCommand : ICommand<IResult<DataShareResponseItem>> {
@@ -32,6 +36,31 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
             RuleFor(x => x.SourceQuestionId)
                 .NotEmpty();
+        }
+    }
+
+    internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand, IResult<DataShareResponseItem>> {
+        private readonly IMatchreportingContext _context;
+
+        public AddDataShareCommandHandler(IMatchreportingContext context) {
+            _context = context;
+        }
+
+        public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken) {
+            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+            var share = new DataShare { Id = Guid.NewGuid(), QuestionId = request.QuestionId, SourceTemplateId = request.SourceTemplateId, SourceVersion = request.SourceVersion, SourceQuestionId = request.SourceQuestionId };
+            var texts = await _context.DescribeAsync(share, report.Form);
+            report.DataShares.Add(share);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result<DataShareResponseItem>.SuccessAsync(new DataShareResponseItem {
+                QuestionId = share.QuestionId,
+                QuestionText = texts.QuestionText,
+                SourceTemplateId = share.SourceTemplateId,
+                SourceVersion = share.SourceVersion,
+                SourceSnapshotTitle = texts.SourceSnapshotTitle,
+                SourceQuestionId = share.SourceQuestionId,
+                SourceQuestionText = texts.SourceQuestionText
+            });
         }
     }
 }

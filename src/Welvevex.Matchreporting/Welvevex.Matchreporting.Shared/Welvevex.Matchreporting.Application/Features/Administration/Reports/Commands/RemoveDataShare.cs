@@ -3,6 +3,8 @@ using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
 using System;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands {
     public class RemoveDataShareCommand : ICommand<IResult> {
@@ -29,6 +31,21 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
             RuleFor(x => x.SourceQuestionId)
                 .NotEmpty();
+        }
+    }
+
+    internal class RemoveDataShareCommandHandler : IRequestHandler<RemoveDataShareCommand, IResult> {
+        private readonly IMatchreportingContext _context;
+
+        public RemoveDataShareCommandHandler(IMatchreportingContext context) {
+            _context = context;
+        }
+
+        public async Task<IResult> Handle(RemoveDataShareCommand request, CancellationToken cancellationToken) {
+            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+            report.DataShares.RemoveAll(p => p.QuestionId == request.QuestionId && p.SourceTemplateId == request.SourceTemplateId && p.SourceVersion == request.SourceVersion && p.SourceQuestionId == request.SourceQuestionId);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result.SuccessAsync();
         }
     }
 }

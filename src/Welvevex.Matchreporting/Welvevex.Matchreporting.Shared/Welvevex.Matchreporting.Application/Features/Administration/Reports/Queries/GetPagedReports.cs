@@ -5,6 +5,9 @@ using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
 using FluentValidation;
 using System;
+using Microsoft.EntityFrameworkCore;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Interfaces.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Queries {
 
@@ -61,5 +64,32 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Qu
         public MatchModel Match { get; set; }
 
         public ReportStatus Status { get; set; }
+    }
+
+    internal class GetPagedReportsQueryHandler : IRequestHandler<GetPagedReportsQuery, PaginatedResult<GetPagedReportsResponse>> {
+        private readonly IMatchreportingContext _context;
+        private readonly IMatchdataService _matchdata;
+
+        public GetPagedReportsQueryHandler(IMatchreportingContext context, IMatchdataService matchdata) {
+            _context = context;
+            _matchdata = matchdata;
+        }
+
+        public async Task<PaginatedResult<GetPagedReportsResponse>> Handle(GetPagedReportsQuery request, CancellationToken cancellationToken) {
+            var search = request.SearchString?.ToLower();
+            var matches = (await _matchdata.GetMatchesAsync()).ToDictionary(p => p.MatchId);
+            var reports = await _context.Reports
+                .Where(p => string.IsNullOrEmpty(search) || p.Title.ToLower().Contains(search) || p.Description.ToLower().Contains(search))
+                .Select(p => new { p.Id, p.Title, p.Description, p.DueDateUTC, p.MatchId, p.Status })
+                .ToListAsync(cancellationToken);
+            return reports.Select(p => new GetPagedReportsResponse {
+                ReportId = p.Id,
+                Title = p.Title,
+                Description = p.Description,
+                DueDateUTC = p.DueDateUTC,
+                Match = p.MatchId.HasValue ? matches.GetValueOrDefault(p.MatchId.Value) : null,
+                Status = p.Status
+            }).AsQueryable().ToPaginatedResult(request.PageNumber, request.PageSize, request.OrderBy);
+        }
     }
 }
