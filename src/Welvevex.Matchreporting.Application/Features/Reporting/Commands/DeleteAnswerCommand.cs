@@ -3,6 +3,13 @@ using FluentValidation;
 using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
+using Microsoft.EntityFrameworkCore;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Exceptions.Base;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Services;
+using Welvevex.Matchreporting.Core.Entities;
+using Welvevex.Matchreporting.Core.Enums;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 {
@@ -18,6 +25,31 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
         public DeleteAnswerCommandValidator()
         {
 
+        }
+    }
+
+    internal class DeleteAnswerCommandHandler : IRequestHandler<DeleteAnswerCommand, IResult>
+    {
+        private readonly IMatchreportingContext _context;
+        private readonly ReportAccessService _access;
+
+        public DeleteAnswerCommandHandler(IMatchreportingContext context, ReportAccessService access)
+        {
+            _context = context;
+            _access = access;
+        }
+
+        public async Task<IResult> Handle(DeleteAnswerCommand request, CancellationToken cancellationToken)
+        {
+            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+            if (!(await _access.GetPermissionsAsync(report)).CanEdit)
+                throw new ForbiddenException();
+            if (report.Status != ReportStatus.Published)
+                throw new ApiException("Answers can only be changed while the report is published.");
+            var answer = await _context.Answers.FirstOrDefaultAsync(p => p.Id == request.AnswerId && p.ReportId == report.Id && p.QuestionId == request.QuestionId, cancellationToken) ?? throw new NotFoundException("Answer not found.");
+            _context.Answers.Remove(answer);
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result.SuccessAsync();
         }
     }
 }

@@ -6,6 +6,12 @@ using Welvevex.Matchreporting.Application.Features.Reporting.Queries;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Enums;
+using Microsoft.EntityFrameworkCore;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Exceptions.Base;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
+using Welvevex.Matchreporting.Application.Services;
+using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 {
@@ -22,6 +28,31 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
         public ReviewQuestionCommandValidator()
         {
             RuleFor(x => x.Review).NotEmpty();
+        }
+    }
+
+    internal class ReviewQuestionCommandHandler : IRequestHandler<ReviewQuestionCommand, IResult<ReviewRowResponse>>
+    {
+        private readonly IMatchreportingContext _context;
+        private readonly ReportAccessService _access;
+
+        public ReviewQuestionCommandHandler(IMatchreportingContext context, ReportAccessService access)
+        {
+            _context = context;
+            _access = access;
+        }
+
+        public async Task<IResult<ReviewRowResponse>> Handle(ReviewQuestionCommand request, CancellationToken cancellationToken)
+        {
+            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+            if (!(await _access.GetPermissionsAsync(report)).CanReview)
+                throw new ForbiddenException();
+            if (report.Status != ReportStatus.Submitted)
+                throw new ApiException("Only a submitted report can be reviewed.");
+            var answer = await _context.Answers.FirstOrDefaultAsync(p => p.Id == request.AnswerId && p.ReportId == report.Id && p.QuestionId == request.QuestionId, cancellationToken) ?? throw new NotFoundException("Answer not found.");
+            answer.Review = request.Review;
+            await _context.SaveChangesAsync(cancellationToken);
+            return await Result<ReviewRowResponse>.SuccessAsync(new ReviewRowResponse { AnswerId = answer.Id, Data = answer.Review });
         }
     }
 }
