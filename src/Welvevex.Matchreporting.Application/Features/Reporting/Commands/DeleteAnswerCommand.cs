@@ -8,7 +8,6 @@ using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Exceptions.Base;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Services;
-using Welvevex.Matchreporting.Core.Entities;
 using Welvevex.Matchreporting.Core.Enums;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands

@@ -11,7 +11,6 @@ using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Exceptions.Base;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Services;
-using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 {

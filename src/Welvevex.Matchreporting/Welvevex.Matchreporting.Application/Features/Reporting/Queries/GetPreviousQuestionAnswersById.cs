@@ -9,7 +9,6 @@ using Microsoft.EntityFrameworkCore;
 using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Services;
-using Welvevex.Matchreporting.Core.Entities;
 using Welvevex.Matchreporting.Application.Interfaces.Services;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Queries;

@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Services;
-using Welvevex.Matchreporting.Core.Entities;
 
 namespace Welvevex.Matchreporting.Application.Features.Reporting.Queries;
 
