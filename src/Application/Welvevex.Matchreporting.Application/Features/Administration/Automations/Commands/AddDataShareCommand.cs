@@ -1,3 +1,4 @@
+using AutoMapper;
 using FluentValidation;
 using MediatR;
 using Welvevex.Matchreporting.Application.Features.Administration.Automations.Models;
@@ -36,10 +37,12 @@ public class AddDataShareCommandValidator : AbstractValidator<AddDataShareComman
 internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand, IResult<DataShareResponseItem>>
 {
     private readonly IMatchreportingContext _context;
+    private readonly IMapper _mapper;
 
-    public AddDataShareCommandHandler(IMatchreportingContext context)
+    public AddDataShareCommandHandler(IMatchreportingContext context, IMapper mapper)
     {
         _context = context;
+        _mapper = mapper;
     }
 
     public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken)
@@ -54,18 +57,9 @@ internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand,
             SourceVersion = request.SourceVersion,
             SourceQuestionId = request.SourceQuestionId
         };
-        var texts = await _context.DescribeAsync(share, snapshot.Form);
+        var description = await _context.DescribeAsync(share, snapshot.Form);
         automation.DataShares.Add(share);
         await _context.SaveChangesAsync(cancellationToken);
-        return await Result<DataShareResponseItem>.SuccessAsync(new DataShareResponseItem
-        {
-            QuestionId = share.QuestionId,
-            QuestionText = texts.QuestionText,
-            SourceTemplateId = share.SourceTemplateId,
-            SourceVersion = share.SourceVersion,
-            SourceSnapshotTitle = texts.SourceSnapshotTitle,
-            SourceQuestionId = share.SourceQuestionId,
-            SourceQuestionText = texts.SourceQuestionText
-        });
+        return await Result<DataShareResponseItem>.SuccessAsync(_mapper.Map<DataShareResponseItem>(description));
     }
 }

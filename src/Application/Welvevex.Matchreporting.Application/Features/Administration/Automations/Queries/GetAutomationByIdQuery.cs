@@ -82,17 +82,8 @@ internal class GetAutomationByIdQueryHandler : IRequestHandler<GetAutomationById
         };
         foreach (var share in automation.DataShares)
         {
-            var texts = await _context.DescribeAsync(share, snapshot.Form);
-            response.DataShares.Add(new DataShareResponseItem
-            {
-                QuestionId = share.QuestionId,
-                QuestionText = texts.QuestionText,
-                SourceTemplateId = share.SourceTemplateId,
-                SourceVersion = share.SourceVersion,
-                SourceSnapshotTitle = texts.SourceSnapshotTitle,
-                SourceQuestionId = share.SourceQuestionId,
-                SourceQuestionText = texts.SourceQuestionText
-            });
+            var description = await _context.DescribeAsync(share, snapshot.Form);
+            response.DataShares.Add(_mapper.Map<DataShareResponseItem>(description));
         }
         return await Result<GetAutomationByIdResponse>.SuccessAsync(response);
     }

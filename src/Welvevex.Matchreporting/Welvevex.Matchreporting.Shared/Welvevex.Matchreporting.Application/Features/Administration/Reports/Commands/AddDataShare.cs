@@ -1,3 +1,4 @@
+using AutoMapper;
 using FluentValidation;
 using Welvevex.Matchreporting.Application.Features.Administration.Reports.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
@@ -41,26 +42,20 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
     internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand, IResult<DataShareResponseItem>> {
         private readonly IMatchreportingContext _context;
+        private readonly IMapper _mapper;
 
-        public AddDataShareCommandHandler(IMatchreportingContext context) {
+        public AddDataShareCommandHandler(IMatchreportingContext context, IMapper mapper) {
             _context = context;
+            _mapper = mapper;
         }
 
         public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken) {
             var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
             var share = new DataShare { Id = Guid.NewGuid(), QuestionId = request.QuestionId, SourceTemplateId = request.SourceTemplateId, SourceVersion = request.SourceVersion, SourceQuestionId = request.SourceQuestionId };
-            var texts = await _context.DescribeAsync(share, report.Form);
+            var description = await _context.DescribeAsync(share, report.Form);
             report.DataShares.Add(share);
             await _context.SaveChangesAsync(cancellationToken);
-            return await Result<DataShareResponseItem>.SuccessAsync(new DataShareResponseItem {
-                QuestionId = share.QuestionId,
-                QuestionText = texts.QuestionText,
-                SourceTemplateId = share.SourceTemplateId,
-                SourceVersion = share.SourceVersion,
-                SourceSnapshotTitle = texts.SourceSnapshotTitle,
-                SourceQuestionId = share.SourceQuestionId,
-                SourceQuestionText = texts.SourceQuestionText
-            });
+            return await Result<DataShareResponseItem>.SuccessAsync(_mapper.Map<DataShareResponseItem>(description));
         }
     }
 }

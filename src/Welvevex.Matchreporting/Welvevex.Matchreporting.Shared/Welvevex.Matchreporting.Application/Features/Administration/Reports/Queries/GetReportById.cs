@@ -45,16 +45,8 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Qu
                 AccessList = report.AccessList.Select(p => new AccessResponseItem { PersonId = p.PersonId, Role = p.Role, Access = p.Access, Description = p.Description }).ToList()
             };
             foreach (var share in report.DataShares) {
-                var texts = await _context.DescribeAsync(share, report.Form);
-                response.DataShares.Add(new DataShareResponseItem {
-                    QuestionId = share.QuestionId,
-                    QuestionText = texts.QuestionText,
-                    SourceTemplateId = share.SourceTemplateId,
-                    SourceVersion = share.SourceVersion,
-                    SourceSnapshotTitle = texts.SourceSnapshotTitle,
-                    SourceQuestionId = share.SourceQuestionId,
-                    SourceQuestionText = texts.SourceQuestionText
-                });
+                var description = await _context.DescribeAsync(share, report.Form);
+                response.DataShares.Add(_mapper.Map<DataShareResponseItem>(description));
             }
             return await Result<GetReportByIdResponse>.SuccessAsync(response);
         }
