@@ -1,4 +1,6 @@
 using Welvevex.Matchreporting.Application.Constants.Permission;
+using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Interfaces.Services;
 using Welvevex.Matchreporting.Core.Entities;
 using Welvevex.Matchreporting.Core.Enums;
@@ -56,5 +58,18 @@ public class ReportAccessService
             if (isAway) roles.Add(MatchRole.AwayFanRepresentative);
         }
         return roles;
+    }
+}
+
+public static class ReportAccessExtensions
+{
+    /// <summary>The report with the user's permissions; NotFoundException for an unknown id, ForbiddenException without the permission needed.</summary>
+    public static async Task<(Report Report, ReportAccessPermissions Permissions)> GetReportAsync(this IMatchreportingContext context, ReportAccessService access, Guid reportId, Func<ReportAccessPermissions, bool> needs, CancellationToken cancellationToken)
+    {
+        var report = await context.Reports.FindAsync(new object[] { reportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
+        var permissions = await access.GetPermissionsAsync(report);
+        if (!needs(permissions))
+            throw new ForbiddenException();
+        return (report, permissions);
     }
 }

@@ -43,9 +43,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 
         public async Task<IResult<AnswerResponseItem>> Handle(AddOrEditAnswerCommand request, CancellationToken cancellationToken)
         {
-            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-            if (!(await _access.GetPermissionsAsync(report)).CanEdit)
-                throw new ForbiddenException();
+            var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanEdit, cancellationToken);
             var question = report.Form.Questions().FirstOrDefault(p => p.QuestionId == request.QuestionId) ?? throw new NotFoundException("Question not found.");
             if (report.Status != ReportStatus.Published)
                 throw new ApiException("Answers can only be changed while the report is published.");

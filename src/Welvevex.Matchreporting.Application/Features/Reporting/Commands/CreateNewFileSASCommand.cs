@@ -82,9 +82,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 
         public async Task<IResult<CreateNewFileSASResponse>> Handle(CreateNewFileSASCommand request, CancellationToken cancellationToken)
         {
-            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-            if (!(await _access.GetPermissionsAsync(report)).CanEdit)
-                throw new ForbiddenException("You may not edit this report.");
+            var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanEdit, cancellationToken);
             if (report.Status != ReportStatus.Published)
                 throw new ApiException("Files can only be uploaded while the report is published.");
             var question = report.Form.Questions().FirstOrDefault(p => p.QuestionId == request.QuestionId) ?? throw new NotFoundException("Question not found.");

@@ -40,9 +40,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 
         public async Task<IResult> Handle(DeleteAnswerCommand request, CancellationToken cancellationToken)
         {
-            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-            if (!(await _access.GetPermissionsAsync(report)).CanEdit)
-                throw new ForbiddenException();
+            var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanEdit, cancellationToken);
             if (report.Status != ReportStatus.Published)
                 throw new ApiException("Answers can only be changed while the report is published.");
             var answer = await _context.Answers.FirstOrDefaultAsync(p => p.Id == request.AnswerId && p.ReportId == report.Id && p.QuestionId == request.QuestionId, cancellationToken) ?? throw new NotFoundException("Answer not found.");

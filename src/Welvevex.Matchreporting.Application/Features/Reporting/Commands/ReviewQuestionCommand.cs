@@ -43,9 +43,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 
         public async Task<IResult<ReviewRowResponse>> Handle(ReviewQuestionCommand request, CancellationToken cancellationToken)
         {
-            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-            if (!(await _access.GetPermissionsAsync(report)).CanReview)
-                throw new ForbiddenException();
+            var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanReview, cancellationToken);
             if (report.Status != ReportStatus.Submitted)
                 throw new ApiException("Only a submitted report can be reviewed.");
             var answer = await _context.Answers.FirstOrDefaultAsync(p => p.Id == request.AnswerId && p.ReportId == report.Id && p.QuestionId == request.QuestionId, cancellationToken) ?? throw new NotFoundException("Answer not found.");

@@ -29,9 +29,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
 
         public async Task<IResult<Guid>> Handle(UnSubmitReportCommand request, CancellationToken cancellationToken)
         {
-            var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-            if (!(await _access.GetPermissionsAsync(report)).CanEdit)
-                throw new ForbiddenException();
+            var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanEdit, cancellationToken);
             if (report.Status != ReportStatus.Submitted)
                 throw new ApiException("Only a submitted report can be reopened.");
             report.Status = ReportStatus.Published;

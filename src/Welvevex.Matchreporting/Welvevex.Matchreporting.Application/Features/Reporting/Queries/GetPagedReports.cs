@@ -93,15 +93,6 @@ internal static class ReportingQueryExtensions
         return viewable;
     }
 
-    public static async Task<(Report Report, ReportAccessPermissions Permissions)> GetViewableAsync(this IMatchreportingContext context, ReportAccessService access, Guid reportId, CancellationToken cancellationToken)
-    {
-        var report = await context.Reports.FindAsync(new object[] { reportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-        var permissions = await access.GetPermissionsAsync(report);
-        if (!permissions.CanView)
-            throw new ForbiddenException();
-        return (report, permissions);
-    }
-
     public static ReportResponseItem ToResponseItem(this Report report) =>
         new() { ReportId = report.Id, Title = report.Title, Description = report.Description, DueDateUTC = report.DueDateUTC, Status = report.Status };
 }

@@ -53,9 +53,7 @@ internal class GetPreviousQuestionAnswersByIdQueryHandler : IRequestHandler<GetP
 
     public async Task<IResult<GetPreviousQuestionAnswersByIdResponse>> Handle(GetPreviousQuestionAnswersByIdQuery request, CancellationToken cancellationToken)
     {
-        var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-        if (!(await _access.GetPermissionsAsync(report)).CanView)
-            throw new ForbiddenException();
+        var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanView, cancellationToken);
         var question = report.Form.Questions().FirstOrDefault(p => p.QuestionId == request.QuestionId) ?? throw new NotFoundException("Question not found.");
 
         var matches = (await _matchdata.GetMatchesAsync()).ToDictionary(p => p.MatchId);

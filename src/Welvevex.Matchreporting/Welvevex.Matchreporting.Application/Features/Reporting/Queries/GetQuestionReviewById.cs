@@ -45,9 +45,7 @@ internal class GetQuestionReviewByIdQueryHandler : IRequestHandler<GetQuestionRe
 
     public async Task<IResult<GetQuestionReviewByIdResponse>> Handle(GetQuestionReviewByIdQuery request, CancellationToken cancellationToken)
     {
-        var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
-        if (!(await _access.GetPermissionsAsync(report)).CanView)
-            throw new ForbiddenException();
+        var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanView, cancellationToken);
         var question = report.Form.Questions().FirstOrDefault(p => p.QuestionId == request.QuestionId) ?? throw new NotFoundException("Question not found.");
         var answers = await _context.Answers.Where(p => p.ReportId == report.Id && p.QuestionId == question.QuestionId).ToListAsync(cancellationToken);
         return await Result<GetQuestionReviewByIdResponse>.SuccessAsync(new GetQuestionReviewByIdResponse

@@ -56,7 +56,7 @@ internal class GetReportByIdQueryHandler : IRequestHandler<GetReportByIdQuery, I
 
     public async Task<IResult<GetReportByIdResponse>> Handle(GetReportByIdQuery request, CancellationToken cancellationToken)
     {
-        var (report, permissions) = await _context.GetViewableAsync(_access, request.ReportId, cancellationToken);
+        var (report, permissions) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanView, cancellationToken);
         var answers = await _context.Answers.Where(p => p.ReportId == report.Id).ToListAsync(cancellationToken);
         var dataShares = new List<ReportDataShareModel>();
         foreach (var share in report.MatchId.HasValue ? report.DataShares : new List<DataShare>())

@@ -25,7 +25,7 @@ internal class GetReportStateQueryHandler : IRequestHandler<GetReportStateQuery,
 
     public async Task<IResult<ReportStateModel>> Handle(GetReportStateQuery request, CancellationToken cancellationToken)
     {
-        var (report, _) = await _context.GetViewableAsync(_access, request.ReportId, cancellationToken);
+        var (report, _) = await _context.GetReportAsync(_access, request.ReportId, p => p.CanView, cancellationToken);
         var answers = await _context.Answers.Where(p => p.ReportId == report.Id).ToListAsync(cancellationToken);
         return await Result<ReportStateModel>.SuccessAsync(report.GetState(answers));
     }
