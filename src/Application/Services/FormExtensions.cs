@@ -1,5 +1,6 @@
 using AutoMapper;
 using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Features.Administration.Reports.Models;
 using Welvevex.Matchreporting.Application.Features.Models;
 using Welvevex.Matchreporting.Application.Features.Reporting.Models;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
@@ -22,16 +23,16 @@ public static class FormExtensions
 
     /// <summary>
     /// Checks that the data share's source snapshot and question exist and that its QuestionId, if given, is a
-    /// question of the target form; gives the share with the texts that its responses name.
+    /// question of the target form; gives the share with the texts that its response names.
     /// </summary>
-    public static async Task<DataShareDescription> DescribeAsync(this IMatchreportingContext context, DataShare share, Form target)
+    public static async Task<DataShareResponseItem> DescribeAsync(this IMatchreportingContext context, DataShare share, Form target)
     {
         var snapshot = await context.TemplateSnapshots.FindAsync(share.SourceTemplateId, share.SourceVersion) ?? throw new NotFoundException("Snapshot not found.");
         var source = snapshot.Form.Questions().FirstOrDefault(p => p.QuestionId == share.SourceQuestionId) ?? throw new NotFoundException("Question not found in the snapshot.");
         var question = share.QuestionId.HasValue
             ? target.Questions().FirstOrDefault(p => p.QuestionId == share.QuestionId) ?? throw new NotFoundException("Question not found in the form.")
             : null;
-        return new DataShareDescription
+        return new DataShareResponseItem
         {
             QuestionId = share.QuestionId,
             QuestionText = question?.Text,
@@ -61,23 +62,10 @@ public static class FormExtensions
         answers.Where(p => p.QuestionId == questionId).Select(p => (IValueRetriever)p.Data).ToList();
 }
 
-/// <summary>A data share with the texts that the DataShareResponseItems of automations and reports name.</summary>
-public class DataShareDescription
-{
-    public Guid? QuestionId { get; set; }
-    public string QuestionText { get; set; }
-    public Guid SourceTemplateId { get; set; }
-    public int SourceVersion { get; set; }
-    public string SourceSnapshotTitle { get; set; }
-    public Guid SourceQuestionId { get; set; }
-    public string SourceQuestionText { get; set; }
-}
-
 public class DataShareProfile : Profile
 {
     public DataShareProfile()
     {
-        CreateMap<DataShareDescription, Features.Administration.Automations.Models.DataShareResponseItem>();
-        CreateMap<DataShareDescription, Features.Administration.Reports.Models.DataShareResponseItem>();
+        CreateMap<DataShareResponseItem, Features.Administration.Automations.Models.DataShareResponseItem>();
     }
 }

@@ -1,4 +1,3 @@
-using AutoMapper;
 using FluentValidation;
 using Welvevex.Matchreporting.Application.Features.Administration.Reports.Models;
 using Welvevex.Matchreporting.Application.Interfaces;
@@ -42,20 +41,18 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
     internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand, IResult<DataShareResponseItem>> {
         private readonly IMatchreportingContext _context;
-        private readonly IMapper _mapper;
 
-        public AddDataShareCommandHandler(IMatchreportingContext context, IMapper mapper) {
+        public AddDataShareCommandHandler(IMatchreportingContext context) {
             _context = context;
-            _mapper = mapper;
         }
 
         public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken) {
             var report = await _context.Reports.FindAsync(new object[] { request.ReportId }, cancellationToken) ?? throw new NotFoundException("Report not found.");
             var share = new DataShare { Id = Guid.NewGuid(), QuestionId = request.QuestionId, SourceTemplateId = request.SourceTemplateId, SourceVersion = request.SourceVersion, SourceQuestionId = request.SourceQuestionId };
-            var description = await _context.DescribeAsync(share, report.Form);
+            var response = await _context.DescribeAsync(share, report.Form);
             report.DataShares.Add(share);
             await _context.SaveChangesAsync(cancellationToken);
-            return await Result<DataShareResponseItem>.SuccessAsync(_mapper.Map<DataShareResponseItem>(description));
+            return await Result<DataShareResponseItem>.SuccessAsync(response);
         }
     }
 }

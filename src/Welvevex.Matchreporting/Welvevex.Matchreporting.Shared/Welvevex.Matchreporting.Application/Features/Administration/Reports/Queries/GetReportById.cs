@@ -45,8 +45,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Qu
                 AccessList = report.AccessList.Select(p => new AccessResponseItem { PersonId = p.PersonId, Role = p.Role, Access = p.Access, Description = p.Description }).ToList()
             };
             foreach (var share in report.DataShares) {
-                var description = await _context.DescribeAsync(share, report.Form);
-                response.DataShares.Add(_mapper.Map<DataShareResponseItem>(description));
+                response.DataShares.Add(await _context.DescribeAsync(share, report.Form));
             }
             return await Result<GetReportByIdResponse>.SuccessAsync(response);
         }
