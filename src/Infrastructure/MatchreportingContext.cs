@@ -1,6 +1,7 @@
 using System.Text.Json;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Core.Entities;
 
@@ -19,6 +20,11 @@ public class MatchreportingContext : DbContext, IMatchreportingContext
     public DbSet<Answer> Answers => Set<Answer>();
     public DbSet<ReportFile> ReportFiles => Set<ReportFile>();
     public DbSet<DownloadItem> DownloadItems => Set<DownloadItem>();
+
+    protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+    {
+        configurationBuilder.Properties<DateTime>().HaveConversion<UtcConverter>();
+    }
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
@@ -54,4 +60,12 @@ public class MatchreportingContext : DbContext, IMatchreportingContext
         property.HasConversion(
             v => JsonSerializer.Serialize(v, JsonDefaults.Options),
             v => JsonSerializer.Deserialize<T>(v, JsonDefaults.Options));
+
+    /// <summary>SQLite keeps no kind: the dates it gives back are UTC, as they were stored.</summary>
+    private class UtcConverter : ValueConverter<DateTime, DateTime>
+    {
+        public UtcConverter() : base(v => v, v => DateTime.SpecifyKind(v, DateTimeKind.Utc))
+        {
+        }
+    }
 }
