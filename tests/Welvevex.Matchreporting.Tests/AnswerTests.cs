@@ -173,4 +173,25 @@ public class AnswerTests
         await admin.Post("api/admin/reports/reset-report", new ResetReportCommand { ReportId = reportId });
         Assert.Empty((await Answers(admin, reportId, simple)).Rows);
     }
+
+    [Fact]
+    public async Task Answers_are_read_through_a_data_share_of_a_report_of_the_same_match()
+    {
+        var admin = _api.Admin();
+        var (form, simple, _) = Form();
+        var (sourceTemplateId, sourceId) = await admin.CreateReport(form, 202, title: "Shared source");
+        await admin.Post(Add, Answer(sourceId, simple, "calm", "late"));
+        var uri = $"{Api}/get-question-answers-by-id?reportId={sourceId}&questionId={simple.QuestionId}";
+
+        async Task<HttpClient> ViewerOfSharingReport(int matchId, string personId)
+        {
+            var (_, sharingId) = await admin.CreateReport(Form().Form, matchId, title: "Sharing");
+            await admin.Post("api/admin/reports/add-data-share", new AddDataShareCommand { ReportId = sharingId, SourceTemplateId = sourceTemplateId, SourceVersion = 1, SourceQuestionId = simple.QuestionId });
+            return await Grant(sharingId, personId, AccessPolicy.View);
+        }
+
+        var rows = (await (await ViewerOfSharingReport(202, "7302")).Get(uri)).Data<GetQuestionAnswersByIdResponse>().Rows;
+        Assert.Equal("calm", Assert.Single(rows).Data.Retrieve(simple.Fields[0].FieldId));
+        await (await ViewerOfSharingReport(204, "7304")).Get(uri, 403);
+    }
 }
