@@ -1,3 +1,4 @@
+using Welvevex.Matchreporting.Application.Features.Matchdata.Queries;
 using System;
 using MediatR;
 using Microsoft.Extensions.Localization;
@@ -56,10 +57,9 @@ internal class GetPagedMatchesQueryHandler : IRequestHandler<GetPagedMatchesQuer
             .GroupBy(p => p.MatchId.Value)
             .Select(g => new { MatchId = g.Key, Reports = g.Count(), Open = g.Count(p => p.Status == ReportStatus.Draft || p.Status == ReportStatus.Published) })
             .ToDictionaryAsync(p => p.MatchId, cancellationToken);
-        var search = request.SearchString ?? "";
         return (await _matchdata.GetMatchesAsync())
             .Where(p => (request.FromDate == null || p.DateUTC >= request.FromDate) && (request.ToDate == null || p.DateUTC <= request.ToDate))
-            .Where(p => p.HomeTeam.Name.Contains(search, StringComparison.OrdinalIgnoreCase) || p.AwayTeam.Name.Contains(search, StringComparison.OrdinalIgnoreCase))
+            .Where(p => p.HasTeamNamed(request.SearchString))
             .Select(p => new GetPagedMatchesResponse
             {
                 Match = p,
