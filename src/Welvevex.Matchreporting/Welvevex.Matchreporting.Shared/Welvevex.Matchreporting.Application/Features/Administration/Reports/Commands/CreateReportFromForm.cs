@@ -5,6 +5,7 @@ using Welvevex.Matchreporting.Application.Wrapper;
 using Welvevex.Matchreporting.Core.Constants;
 using Welvevex.Matchreporting.Forms;
 using System;
+using System.Text.Json.Serialization;
 using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Application.Interfaces.Services;
@@ -23,8 +24,10 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
         public Form Form { get; set; }
 
+        [JsonInclude]
         public int? MatchId { get; private set; }
 
+        [JsonInclude]
         public ReportOptionsModel Options { get; private set; }
 
     }
