@@ -69,6 +69,7 @@ public class AutomationTests
         {
             AutomationId = id, TemplateId = snapshot.TemplateId, Version = snapshot.Version, PublishDaysBeforeDueDate = 5, FixedDueDateUTC = due, AutoSubmit = true
         });
+        await _admin.Post($"{Api}/update-automation-options", new UpdateAutomationOptionsCommand { AutomationId = id, TemplateId = snapshot.TemplateId, Version = 5, PublishDaysBeforeDueDate = 9, FixedDueDateUTC = due }, 404);
         var cup = (await _admin.Post($"{Api}/add-tournament", new AddTournamentCommand { AutomationId = id, TournamentId = "WCUP-2026" })).Data<TournamentResponseItem>();
         Assert.Equal("Welvevex Cup 2026", cup.Name);
         await _admin.Post($"{Api}/remove-tournament", new RemoveTournamentCommand { AutomationId = id, TournamentId = "WFL-2026" });

@@ -45,6 +45,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
         public async Task<IResult<Guid>> Handle(UpdateAutomationOptionsCommand request, CancellationToken cancellationToken)
         {
             var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
+            _ = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
             automation.TemplateId = request.TemplateId;
             automation.Version = request.Version;
             automation.PublishDaysBeforeDueDate = request.PublishDaysBeforeDueDate;
