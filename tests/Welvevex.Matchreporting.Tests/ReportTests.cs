@@ -3,6 +3,7 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Welvevex.Matchreporting.Application.Features.Administration.Reports.Commands;
+using Automations = Welvevex.Matchreporting.Application.Features.Administration.Automations;
 using Welvevex.Matchreporting.Application.Features.Administration.Reports.Models;
 using Welvevex.Matchreporting.Application.Features.Administration.Reports.Queries;
 using Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
@@ -42,7 +43,10 @@ public class ReportTests
         var key = $"rep-{Guid.NewGuid():N}";
         var model = TemplateTests.TableForm();
         var form = _api.Services.GetRequiredService<IMapper>().Map<Form>(model);
-        var fromForm = (await admin.Post($"{Api}/create-report-from-form", new CreateReportFromFormCommand { Title = "By hand", Description = key, Prefix = "HND", Form = form })).Data<Guid>();
+        var fromForm = (await admin.Post($"{Api}/create-report-from-form", new
+        {
+            Title = "By hand", Description = key, Prefix = "HND", Form = form, MatchId = 203, Options = new ReportOptionsModel { FixedDueDateUTC = Kickoff203, AutoSubmit = true }
+        })).Data<Guid>();
         var (templateId, _) = await admin.CreateReport(model, null, publish: false);
         var fromSnapshot = (await admin.Post($"{Api}/create-report-from-snapshot", new CreateReportFromSnapshotCommand
         {
@@ -50,15 +54,15 @@ public class ReportTests
         })).Data<Guid>();
 
         var read = await Read(admin, fromForm);
-        Assert.Equal(("By hand", "HND", ReportStatus.Draft, null), (read.Title, read.Prefix, read.Status, read.Match));
+        Assert.Equal(("By hand", "HND", ReportStatus.Draft, 203, Kickoff203, true), (read.Title, read.Prefix, read.Status, read.Match.MatchId, read.DueDateUTC, read.AutoSubmit));
         Assert.Equal(JsonSerializer.Serialize(model, JsonDefaults.Options), JsonSerializer.Serialize(read.Form, JsonDefaults.Options));
         var synced = await Read(admin, fromSnapshot);
         Assert.Equal((203, Kickoff203.AddDays(2), ReportStatus.Draft), (synced.Match.MatchId, synced.DueDateUTC, synced.Status));
 
-        Assert.Contains(fromSnapshot, (await admin.Get($"{Api}/get-reports-by-match-id?matchId=203")).Data<GetReportsByMatchIdResponse>().Reports.Select(p => p.ReportId));
+        Assert.Superset(new HashSet<Guid> { fromForm, fromSnapshot }, (await admin.Get($"{Api}/get-reports-by-match-id?matchId=203")).Data<GetReportsByMatchIdResponse>().Reports.Select(p => p.ReportId).ToHashSet());
 
         var page = (await admin.Get($"{Api}/get-paged-reports?pageNumber=1&pageSize=10&orderBy=Title&searchString={key}")).Data<List<GetPagedReportsResponse>>();
-        Assert.Equal(new[] { (fromForm, (int?)null), (fromSnapshot, 203) }, page.Select(p => (p.ReportId, p.Match?.MatchId)));
+        Assert.Equal(new[] { fromForm, fromSnapshot }, page.Select(p => p.ReportId));
     }
 
     [Fact]
@@ -140,19 +144,20 @@ public class ReportTests
         var source = TemplateTests.TableForm();
         var (templateId, id) = await admin.CreateReport(source, null, publish: false);
         await admin.Post($"{Api}/add-data-share", new AddDataShareCommand { ReportId = id, SourceTemplateId = templateId, SourceVersion = 1, SourceQuestionId = source.Sections[0].Questions[0].QuestionId });
-        var (reportShare, automationShare, automationId) = (Guid.Empty, Guid.NewGuid(), Guid.NewGuid());
-        await Db(async db =>
+        var automationId = (await admin.Post("api/admin/automations/create-automation", new Automations.Commands.CreateAutomationCommand
         {
-            reportShare = (await db.Reports.FindAsync(id)).DataShares.Single().Id;
-            db.Automations.Add(new Automation { Id = automationId, DataShares = { new DataShare { Id = automationShare } } });
-            await db.SaveChangesAsync();
-        });
+            Name = "Shares", TemplateId = templateId, Version = 1, PublishDaysBeforeDueDate = 1, SyncDueDateFromMatchWithOffset = TimeSpan.FromDays(1)
+        })).Data<Guid>();
+        await admin.Post("api/admin/automations/add-data-share", new Automations.Commands.AddDataShareCommand { AutomationId = automationId, SourceTemplateId = templateId, SourceVersion = 1, SourceQuestionId = source.Sections[0].Questions[0].QuestionId });
+        async Task<ICollection<Automations.Models.DataShareResponseItem>> AutomationShares() =>
+            (await admin.Get($"api/admin/automations/get-automation-by-id?automationId={automationId}")).Data<Automations.Queries.GetAutomationByIdResponse>().DataShares;
+        var (reportShare, automationShare) = (Assert.Single((await Read(admin, id)).DataShares).DataShareId, Assert.Single(await AutomationShares()).DataShareId);
 
         const string uri = "api/admin/templates/delete-information-exchange";
         await admin.Post(uri, new DeleteInformationExchangeCommand { InformationExchangeId = reportShare });
         await admin.Post(uri, new DeleteInformationExchangeCommand { InformationExchangeId = automationShare });
         Assert.Empty((await Read(admin, id)).DataShares);
-        await Db(async db => Assert.Empty((await db.Automations.FindAsync(automationId)).DataShares));
+        Assert.Empty(await AutomationShares());
         await admin.Post(uri, new DeleteInformationExchangeCommand { InformationExchangeId = reportShare }, 404);
     }
 

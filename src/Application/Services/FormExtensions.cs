@@ -34,6 +34,7 @@ public static class FormExtensions
             : null;
         return new DataShareResponseItem
         {
+            DataShareId = share.Id,
             QuestionId = share.QuestionId,
             QuestionText = question?.Text,
             SourceTemplateId = share.SourceTemplateId,

@@ -4,6 +4,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
 
 public class DataShareResponseItem
 {
+    public Guid DataShareId { get; set; }
     public Guid? QuestionId { get; set; }
     public string QuestionText { get; set; }
     public Guid SourceTemplateId { get; set; }

@@ -4,6 +4,8 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Mo
 
     public class DataShareResponseItem {
 
+        public Guid DataShareId { get; set; }
+
         public Guid? QuestionId { get; set; }
 
         public string QuestionText { get; set; }
