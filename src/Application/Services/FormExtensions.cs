@@ -21,13 +21,17 @@ public static class FormExtensions
     public static DateTime? DueDate(DateTime? fixedDueDateUtc, TimeSpan? syncDueDateFromMatchWithOffset, MatchModel match) =>
         fixedDueDateUtc ?? match?.DateUTC + syncDueDateFromMatchWithOffset;
 
+    /// <summary>The snapshot of the template's version; NotFoundException when there is none.</summary>
+    public static async Task<TemplateSnapshot> GetSnapshotAsync(this IMatchreportingContext context, Guid templateId, int version, CancellationToken cancellationToken = default) =>
+        await context.TemplateSnapshots.FindAsync(new object[] { templateId, version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+
     /// <summary>
     /// Checks that the data share's source snapshot and question exist and that its QuestionId, if given, is a
     /// question of the target form; gives the share with the texts that its response names.
     /// </summary>
     public static async Task<DataShareResponseItem> DescribeAsync(this IMatchreportingContext context, DataShare share, Form target)
     {
-        var snapshot = await context.TemplateSnapshots.FindAsync(share.SourceTemplateId, share.SourceVersion) ?? throw new NotFoundException("Snapshot not found.");
+        var snapshot = await context.GetSnapshotAsync(share.SourceTemplateId, share.SourceVersion);
         var source = snapshot.Form.Questions().FirstOrDefault(p => p.QuestionId == share.SourceQuestionId) ?? throw new NotFoundException("Question not found in the snapshot.");
         var question = share.QuestionId.HasValue
             ? target.Questions().FirstOrDefault(p => p.QuestionId == share.QuestionId) ?? throw new NotFoundException("Question not found in the form.")

@@ -48,7 +48,7 @@ internal class AddDataShareCommandHandler : IRequestHandler<AddDataShareCommand,
     public async Task<IResult<DataShareResponseItem>> Handle(AddDataShareCommand request, CancellationToken cancellationToken)
     {
         var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
-        var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { automation.TemplateId, automation.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var snapshot = await _context.GetSnapshotAsync(automation.TemplateId, automation.Version, cancellationToken);
         var share = new DataShare
         {
             Id = Guid.NewGuid(),

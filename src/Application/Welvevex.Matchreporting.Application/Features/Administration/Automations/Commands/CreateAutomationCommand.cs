@@ -2,7 +2,7 @@ using FluentValidation;
 using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
-using Welvevex.Matchreporting.Application.Exceptions;
+using Welvevex.Matchreporting.Application.Services;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 using Welvevex.Matchreporting.Core.Entities;
 
@@ -50,7 +50,7 @@ internal class CreateAutomationCommandHandler : IRequestHandler<CreateAutomation
 
     public async Task<IResult<Guid>> Handle(CreateAutomationCommand request, CancellationToken cancellationToken)
     {
-        _ = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        _ = await _context.GetSnapshotAsync(request.TemplateId, request.Version, cancellationToken);
         var automation = new Automation
         {
             Id = Guid.NewGuid(),

@@ -40,7 +40,7 @@ internal class ExecuteAutomationCommandHandler : IRequestHandler<ExecuteAutomati
     public async Task<IResult<Guid>> Handle(ExecuteAutomationCommand request, CancellationToken cancellationToken)
     {
         var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
-        var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { automation.TemplateId, automation.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var snapshot = await _context.GetSnapshotAsync(automation.TemplateId, automation.Version, cancellationToken);
         var done = await _context.Reports.Where(p => p.AutomationId == automation.Id).Select(p => p.MatchId).ToListAsync(cancellationToken);
         var matches = (await _matchdata.GetMatchesAsync()).Where(p => automation.TournamentIds.Contains(p.TournamentId) && !done.Contains(p.MatchId));
         foreach (var match in matches)

@@ -62,7 +62,7 @@ internal class GetAutomationByIdQueryHandler : IRequestHandler<GetAutomationById
     public async Task<IResult<GetAutomationByIdResponse>> Handle(GetAutomationByIdQuery request, CancellationToken cancellationToken)
     {
         var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
-        var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { automation.TemplateId, automation.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+        var snapshot = await _context.GetSnapshotAsync(automation.TemplateId, automation.Version, cancellationToken);
         var response = new GetAutomationByIdResponse
         {
             AutomationId = automation.Id,

@@ -3,6 +3,7 @@ using MediatR;
 using Welvevex.Matchreporting.Application.Interfaces;
 using Welvevex.Matchreporting.Application.Wrapper;
 using System;
+using Welvevex.Matchreporting.Application.Services;
 using Welvevex.Matchreporting.Application.Exceptions;
 using Welvevex.Matchreporting.Application.Interfaces.Repositories;
 
@@ -45,7 +46,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Automation
         public async Task<IResult<Guid>> Handle(UpdateAutomationOptionsCommand request, CancellationToken cancellationToken)
         {
             var automation = await _context.Automations.FindAsync(new object[] { request.AutomationId }, cancellationToken) ?? throw new NotFoundException("Automation not found.");
-            _ = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+            _ = await _context.GetSnapshotAsync(request.TemplateId, request.Version, cancellationToken);
             automation.TemplateId = request.TemplateId;
             automation.Version = request.Version;
             automation.PublishDaysBeforeDueDate = request.PublishDaysBeforeDueDate;

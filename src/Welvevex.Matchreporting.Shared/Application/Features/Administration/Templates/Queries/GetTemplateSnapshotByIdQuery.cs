@@ -1,4 +1,5 @@
 using System;
+using Welvevex.Matchreporting.Application.Services;
 using MediatR;
 using Microsoft.Extensions.Localization;
 using Welvevex.Matchreporting.Application.Exceptions;
@@ -31,7 +32,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
         public async Task<IResult<GetTemplateSnapshotByIdResponse>> Handle(GetTemplateSnapshotByIdQuery request, CancellationToken cancellationToken)
         {
             var template = await _context.Templates.FindAsync(new object[] { request.TemplateId }, cancellationToken) ?? throw new NotFoundException("Template not found.");
-            var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+            var snapshot = await _context.GetSnapshotAsync(request.TemplateId, request.Version, cancellationToken);
             return await Result<GetTemplateSnapshotByIdResponse>.SuccessAsync(new GetTemplateSnapshotByIdResponse
             {
                 TemplateId = snapshot.TemplateId,

@@ -64,7 +64,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
         }
 
         public async Task<IResult<Guid>> Handle(CreateReportFromSnapshotCommand request, CancellationToken cancellationToken) {
-            var snapshot = await _context.TemplateSnapshots.FindAsync(new object[] { request.TemplateId, request.Version }, cancellationToken) ?? throw new NotFoundException("Snapshot not found.");
+            var snapshot = await _context.GetSnapshotAsync(request.TemplateId, request.Version, cancellationToken);
             var match = request.MatchId.HasValue ? await _matchdata.GetMatchAsync(request.MatchId.Value) ?? throw new NotFoundException("Match not found.") : null;
             var report = new Report {
                 Id = Guid.NewGuid(),
