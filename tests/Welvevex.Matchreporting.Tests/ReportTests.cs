@@ -47,6 +47,11 @@ public class ReportTests
         {
             Title = "By hand", Description = key, Prefix = "HND", Form = form, MatchId = 203, Options = new ReportOptionsModel { FixedDueDateUTC = Kickoff203, AutoSubmit = true }
         })).Data<Guid>();
+        var manual = (await admin.Post($"{Api}/create-report-from-form", new
+        {
+            Title = "Not auto", Description = "Manual", Prefix = "HND", Form = form, Options = new ReportOptionsModel { FixedDueDateUTC = Kickoff203, AutoSubmit = false }
+        })).Data<Guid>();
+        Assert.False((await Read(admin, manual)).AutoSubmit);
         var (templateId, _) = await admin.CreateReport(model, null, publish: false);
         var fromSnapshot = (await admin.Post($"{Api}/create-report-from-snapshot", new CreateReportFromSnapshotCommand
         {

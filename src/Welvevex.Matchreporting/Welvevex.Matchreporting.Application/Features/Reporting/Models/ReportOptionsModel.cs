@@ -23,6 +23,6 @@ public class ReportOptionsModelValidator : AbstractValidator<ReportOptionsModel>
             .NotEmpty().When(x => !x.SyncDueDateFromMatchWithOffset.HasValue);
 
         RuleFor(x => x.AutoSubmit)
-            .NotEmpty();
+            .NotNull();
     }
 }

@@ -23,7 +23,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Mo
                 .NotEmpty());
 
             RuleFor(x => x.AutoSubmit)
-                .NotEmpty();
+                .NotNull();
         }
     }
 }
