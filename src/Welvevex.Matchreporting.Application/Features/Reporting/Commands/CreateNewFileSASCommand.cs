@@ -71,6 +71,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
         private readonly ReportAccessService _access;
         private readonly IMatchdataService _matchdata;
         private readonly IFileStorageService _storage;
+        private static readonly SemaphoreSlim FilenumberLock = new(1, 1);
 
         public CreateNewFileSASCommandHandler(IMatchreportingContext context, ReportAccessService access, IMatchdataService matchdata, IFileStorageService storage)
         {
@@ -93,37 +94,45 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
             if (request.Size > maxSize)
                 throw new ApiException($"The file is larger than {maxSize} bytes.");
 
-            var filenumber = (await _context.ReportFiles.Where(p => p.ReportId == report.Id).MaxAsync(p => (int?)p.Filenumber, cancellationToken) ?? 0) + 1;
-            var match = report.MatchId.HasValue ? await _matchdata.GetMatchAsync(report.MatchId.Value) : null;
-            var filename = $"{report.Prefix}{filenumber:000}{Path.GetExtension(request.UntrustedFilename)}";
-            var file = new ReportFile
+            await FilenumberLock.WaitAsync(cancellationToken);
+            try
             {
-                Id = Guid.NewGuid(),
-                ReportId = report.Id,
-                QuestionId = request.QuestionId,
-                FieldId = request.FieldId,
-                Filenumber = filenumber,
-                UntrustedFilename = request.UntrustedFilename,
-                Filename = match == null ? filename : $"{match.ToSimpleString()}_{filename}",
-                ContentType = request.ContentType,
-                Size = request.Size
-            };
-            _context.ReportFiles.Add(file);
-            await _context.SaveChangesAsync(cancellationToken);
+                var filenumber = (await _context.ReportFiles.Where(p => p.ReportId == report.Id).MaxAsync(p => (int?)p.Filenumber, cancellationToken) ?? 0) + 1;
+                var match = report.MatchId.HasValue ? await _matchdata.GetMatchAsync(report.MatchId.Value) : null;
+                var filename = $"{report.Prefix}{filenumber:000}{Path.GetExtension(request.UntrustedFilename)}";
+                var file = new ReportFile
+                {
+                    Id = Guid.NewGuid(),
+                    ReportId = report.Id,
+                    QuestionId = request.QuestionId,
+                    FieldId = request.FieldId,
+                    Filenumber = filenumber,
+                    UntrustedFilename = request.UntrustedFilename,
+                    Filename = match == null ? filename : $"{match.ToSimpleString()}_{filename}",
+                    ContentType = request.ContentType,
+                    Size = request.Size
+                };
+                _context.ReportFiles.Add(file);
+                await _context.SaveChangesAsync(cancellationToken);
 
-            return await Result<CreateNewFileSASResponse>.SuccessAsync(new CreateNewFileSASResponse
+                return await Result<CreateNewFileSASResponse>.SuccessAsync(new CreateNewFileSASResponse
+                {
+                    FileId = file.Id,
+                    ReportId = file.ReportId,
+                    QuestionId = file.QuestionId,
+                    FieldId = file.FieldId,
+                    Filenumber = file.Filenumber,
+                    UntrustedFilename = file.UntrustedFilename,
+                    Filename = file.Filename,
+                    ContentType = file.ContentType,
+                    Size = file.Size,
+                    UriWithSAS = _storage.GetUploadUri($"reports/{file.ReportId}/{file.Id}").ToString()
+                });
+            }
+            finally
             {
-                FileId = file.Id,
-                ReportId = file.ReportId,
-                QuestionId = file.QuestionId,
-                FieldId = file.FieldId,
-                Filenumber = file.Filenumber,
-                UntrustedFilename = file.UntrustedFilename,
-                Filename = file.Filename,
-                ContentType = file.ContentType,
-                Size = file.Size,
-                UriWithSAS = _storage.GetUploadUri($"reports/{file.ReportId}/{file.Id}").ToString()
-            });
+                FilenumberLock.Release();
+            }
         }
     }
 }

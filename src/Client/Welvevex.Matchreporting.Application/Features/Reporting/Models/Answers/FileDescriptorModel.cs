@@ -12,7 +12,7 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Models.Answers
             ContentType = contentType ?? throw new ArgumentNullException(nameof(contentType));
             Size = size;
             if (size <= 0)
-                throw new ArgumentNullException(nameof(size));
+                throw new ArgumentOutOfRangeException(nameof(size));
             Filename = filename;
             Filenumber = filenumber;
         }
