@@ -68,6 +68,23 @@ public class TemplateTests
     }
 
     [Fact]
+    public void A_form_and_its_deep_copy_are_equal_with_equal_hashes_also_with_unset_parts()
+    {
+        var form = TableForm();
+        var question = form.Sections[0].Questions[0];
+        question.Fields.Add(new RadioFieldModel { Options = { new FieldOptionModel { Value = "a", Text = "A" } } });
+        question.Fields.Add(new FileFieldModel { AllowedMimeTypes = { "image/png" } });
+        question.Fields.Add(ToggleFieldModel.CreateDefault());
+        question.InvisibilityRules.Add(new InvisibilityRuleModel { InvisibleFields = { question.Fields[1].FieldId }, InvisibleWhen = new AnyModel { Predicates = { new AllModel { Predicates = { new NotModel() } } } } });
+        question.InvisibilityRules.Add(new InvisibilityRuleModel());
+        question.ValidationRules.Add(new ValidationRuleModel());
+
+        var copy = form.DeepCopy();
+        Assert.Equal(form, copy);
+        Assert.Equal(form.GetHashCode(), copy.GetHashCode());
+    }
+
+    [Fact]
     public async Task Empty_title_answers_400_with_its_message()
     {
         var body = await _api.Admin().Post($"{Api}/create-or-edit-template", new CreateOrEditTemplateCommand { Title = "", Form = new FormModel() }, 400);

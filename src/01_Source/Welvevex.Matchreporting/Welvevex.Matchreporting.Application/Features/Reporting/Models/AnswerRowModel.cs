@@ -28,7 +28,7 @@ public class AnswerRowModel : IDeepCopy<AnswerRowModel>, IEquatable<AnswerRowMod
     public bool Equals(AnswerRowModel? other) =>
         other is not null && Fields.SequenceEqual(other.Fields);
 
-    public override int GetHashCode() => HashCode.Combine(Fields);
+    public override int GetHashCode() => Fields.Aggregate(0, HashCode.Combine);
 
     public object Retrieve(Guid fieldId)
     {

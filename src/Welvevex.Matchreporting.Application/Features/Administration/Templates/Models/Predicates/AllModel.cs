@@ -50,7 +50,7 @@ public class AllModel : PredicateModel, IEquatable<AllModel>
     {
         return HashCode.Combine(
                    base.GetHashCode(),
-                   Predicates);
+                   Predicates.Aggregate(0, HashCode.Combine));
     }
 
     public override bool ReferencesFieldId(Guid fieldId)

@@ -51,7 +51,7 @@ public class AnyModel : PredicateModel, IEquatable<AnyModel>
     {
         return HashCode.Combine(
                    base.GetHashCode(),
-                   Predicates);
+                   Predicates.Aggregate(0, HashCode.Combine));
     }
     
     public override bool ReferencesFieldId(Guid fieldId)

@@ -11,7 +11,7 @@ public class NotModel : PredicateModel, IEquatable<NotModel>
 
     public NotModel(NotModel other) : base(other)
     {
-        Predicate = other.Predicate.DeepCopy();
+        Predicate = other.Predicate?.DeepCopy();
     }
 
     public PredicateModel Predicate { get; set; }

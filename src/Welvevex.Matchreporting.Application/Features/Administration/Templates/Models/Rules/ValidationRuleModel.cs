@@ -15,7 +15,7 @@ public class ValidationRuleModel : IDeepCopy<ValidationRuleModel>, IEquatable<Va
     {
         InvalidFields = other.InvalidFields.ToList();
         ErrorMessage = other.ErrorMessage;
-        ValidWhen = other.ValidWhen.DeepCopy();
+        ValidWhen = other.ValidWhen?.DeepCopy();
     }
     public IList<Guid> InvalidFields { get; set; }
     public PredicateModel ValidWhen { get; set; }
@@ -40,7 +40,7 @@ public class ValidationRuleModel : IDeepCopy<ValidationRuleModel>, IEquatable<Va
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(InvalidFields, ValidWhen, ErrorMessage);
+        return HashCode.Combine(InvalidFields.Aggregate(0, HashCode.Combine), ValidWhen, ErrorMessage);
     }
 
     public static bool operator ==(ValidationRuleModel left, ValidationRuleModel right)

@@ -35,7 +35,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
         public bool Equals(FormModel other) => other != null &&
                                                Sections.SequenceEqual(other.Sections);
 
-        public override int GetHashCode() => HashCode.Combine(Sections);
+        public override int GetHashCode() => Sections.Aggregate(0, HashCode.Combine);
 
         public static bool operator ==(FormModel left, FormModel right) => EqualityComparer<FormModel>.Default.Equals(left, right);
 

@@ -94,9 +94,9 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
             hashCode.Add(ShowNPreviousAnswers);
             hashCode.Add(PreviousAnswersTarget);
             hashCode.Add(FieldSet);
-            hashCode.Add(Fields);
-            hashCode.Add(InvisibilityRules);
-            hashCode.Add(ValidationRules);
+            hashCode.Add(Fields.Aggregate(0, HashCode.Combine));
+            hashCode.Add(InvisibilityRules.Aggregate(0, HashCode.Combine));
+            hashCode.Add(ValidationRules.Aggregate(0, HashCode.Combine));
             return hashCode.ToHashCode();
         }
 

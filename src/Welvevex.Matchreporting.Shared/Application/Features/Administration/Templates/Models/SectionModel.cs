@@ -49,7 +49,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
                                                   Description == other.Description &&
                                                   Questions.SequenceEqual(other.Questions);
 
-        public override int GetHashCode() => HashCode.Combine(Title, Description, Questions);
+        public override int GetHashCode() => HashCode.Combine(Title, Description, Questions.Aggregate(0, HashCode.Combine));
 
         public static bool operator ==(SectionModel left, SectionModel right) => EqualityComparer<SectionModel>.Default.Equals(left, right);
 

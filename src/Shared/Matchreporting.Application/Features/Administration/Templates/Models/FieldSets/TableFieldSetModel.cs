@@ -44,7 +44,7 @@ public class TableFieldSetModel : FieldSetModel, IEquatable<TableFieldSetModel>
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(MinRows, MaxRows, UniqueColumns);
+        return HashCode.Combine(MinRows, MaxRows, UniqueColumns.Aggregate(0, HashCode.Combine));
     }
 
     public static bool operator ==(TableFieldSetModel? left, TableFieldSetModel? right)

@@ -49,7 +49,7 @@ public sealed class SelectFieldModel : FieldModel, IEquatable<SelectFieldModel>
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, Options, DefaultValues, SelectMultiple);
+        return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, Options.Aggregate(0, HashCode.Combine), DefaultValues.Aggregate(0, HashCode.Combine), SelectMultiple);
     }
 
     public static bool operator ==(SelectFieldModel? left, SelectFieldModel? right)

@@ -10,8 +10,8 @@ public sealed class ToggleFieldModel : FieldModel, IEquatable<ToggleFieldModel>
 
     public ToggleFieldModel(ToggleFieldModel other) : base(other)
     {
-        ToggleOn = other.ToggleOn.DeepCopy();
-        ToggleOff = other.ToggleOff.DeepCopy();
+        ToggleOn = other.ToggleOn?.DeepCopy();
+        ToggleOff = other.ToggleOff?.DeepCopy();
         DefaultValue = other.DefaultValue;
     }
     public FieldOptionModel ToggleOn { get; set; } = null!;

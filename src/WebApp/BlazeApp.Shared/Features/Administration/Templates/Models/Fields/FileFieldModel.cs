@@ -65,7 +65,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, MaxAllowedFiles, MaxAllowedFileSize, MaxAllowedFileSizeVideos, AllowedMimeTypes);
+            return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, MaxAllowedFiles, MaxAllowedFileSize, MaxAllowedFileSizeVideos, AllowedMimeTypes.Aggregate(0, HashCode.Combine));
         }
 
         public static bool operator ==(FileFieldModel? left, FileFieldModel? right)

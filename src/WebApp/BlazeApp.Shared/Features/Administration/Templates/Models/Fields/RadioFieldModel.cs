@@ -48,7 +48,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, Options, DefaultValue);
+            return HashCode.Combine(base.GetHashCode(), FieldId, Label, Placeholder, Options.Aggregate(0, HashCode.Combine), DefaultValue);
         }
 
         public static bool operator ==(RadioFieldModel? left, RadioFieldModel? right)

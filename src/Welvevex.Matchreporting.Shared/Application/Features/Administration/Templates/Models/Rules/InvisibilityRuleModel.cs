@@ -17,7 +17,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
         public InvisibilityRuleModel(InvisibilityRuleModel other)
         {
             InvisibleFields = other.InvisibleFields.ToList();
-            InvisibleWhen = other.InvisibleWhen.DeepCopy();
+            InvisibleWhen = other.InvisibleWhen?.DeepCopy();
         }
 
         public IList<Guid> InvisibleFields { get; set; }
@@ -32,7 +32,7 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.
                                                            InvisibleFields.SequenceEqual(other.InvisibleFields) &&
                                                            EqualityComparer<PredicateModel>.Default.Equals(InvisibleWhen, other.InvisibleWhen);
 
-        public override int GetHashCode() => HashCode.Combine(InvisibleFields, InvisibleWhen);
+        public override int GetHashCode() => HashCode.Combine(InvisibleFields.Aggregate(0, HashCode.Combine), InvisibleWhen);
 
         public static bool operator ==(InvisibilityRuleModel left, InvisibilityRuleModel right) => EqualityComparer<InvisibilityRuleModel>.Default.Equals(left, right);
 
