@@ -94,11 +94,11 @@ namespace Welvevex.Matchreporting.Application.Features.Reporting.Commands
             if (request.Size > maxSize)
                 throw new ApiException($"The file is larger than {maxSize} bytes.");
 
+            var match = report.MatchId.HasValue ? await _matchdata.GetMatchAsync(report.MatchId.Value) : null;
             await FilenumberLock.WaitAsync(cancellationToken);
             try
             {
                 var filenumber = (await _context.ReportFiles.Where(p => p.ReportId == report.Id).MaxAsync(p => (int?)p.Filenumber, cancellationToken) ?? 0) + 1;
-                var match = report.MatchId.HasValue ? await _matchdata.GetMatchAsync(report.MatchId.Value) : null;
                 var filename = $"{report.Prefix}{filenumber:000}{Path.GetExtension(request.UntrustedFilename)}";
                 var file = new ReportFile
                 {
