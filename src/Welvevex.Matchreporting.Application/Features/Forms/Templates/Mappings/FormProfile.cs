@@ -11,7 +11,7 @@ using Welvevex.Matchreporting.Forms.Predicates;
 using Welvevex.Matchreporting.Forms.Rules;
 using System.Linq;
 
-namespace Welvevex.Matchreporting.Application.Features.Administratoin.Templates.Mappings {
+namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Mappings {
     public class FormProfile : Profile {
         public FormProfile() {
             CreateMap<Form, FormModel>()
