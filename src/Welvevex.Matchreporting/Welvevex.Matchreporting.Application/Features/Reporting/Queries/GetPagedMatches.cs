@@ -72,11 +72,11 @@ public class GetPagedMatchesResponse
     public IEnumerable<ReportResponseItem> Reports { get; set; } = null!;
 }
 
-public class GetPagedMatchesValidator : AbstractValidator<GetPagedReportsQuery>
+public class GetPagedReportsValidator : AbstractValidator<GetPagedReportsQuery>
 {
-    private readonly IStringLocalizer<GetPagedMatchesValidator> _localizer;
+    private readonly IStringLocalizer<GetPagedReportsValidator> _localizer;
 
-    public GetPagedMatchesValidator(IStringLocalizer<GetPagedMatchesValidator> localizer)
+    public GetPagedReportsValidator(IStringLocalizer<GetPagedReportsValidator> localizer)
     {
         _localizer = localizer;
 

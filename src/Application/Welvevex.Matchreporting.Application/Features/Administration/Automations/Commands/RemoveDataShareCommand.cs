@@ -21,9 +21,9 @@ public class RemoveDataShareCommand : IRequest<IResult>, ICommand
 }
 
 
-public class RemoveInformationExchangeItemCommandValidator : AbstractValidator<RemoveDataShareCommand>
+public class RemoveDataShareCommandValidator : AbstractValidator<RemoveDataShareCommand>
 {
-    public RemoveInformationExchangeItemCommandValidator()
+    public RemoveDataShareCommandValidator()
     {
         RuleFor(x => x.AutomationId).NotEmpty();
         RuleFor(x => x.SourceTemplateId).NotEmpty();

@@ -20,9 +20,9 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Co
 
     }
 
-    public class RemoveInformationExchangeItemCommandValidator : AbstractValidator<RemoveDataShareCommand> {
+    public class RemoveDataShareCommandValidator : AbstractValidator<RemoveDataShareCommand> {
 
-        public RemoveInformationExchangeItemCommandValidator() {
+        public RemoveDataShareCommandValidator() {
             RuleFor(x => x.SourceTemplateId)
                 .NotEmpty();
 

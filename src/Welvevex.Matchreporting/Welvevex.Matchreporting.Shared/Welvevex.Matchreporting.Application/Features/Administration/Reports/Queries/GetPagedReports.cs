@@ -33,11 +33,11 @@ namespace Welvevex.Matchreporting.Application.Features.Administration.Reports.Qu
         public GetPagedReportsQuery() {}
     }
 
-    public class GetPagedMatchesValidator : AbstractValidator<GetPagedReportsQuery> {
+    public class GetPagedReportsValidator : AbstractValidator<GetPagedReportsQuery> {
 
-        private readonly IStringLocalizer<GetPagedMatchesValidator> _localizer;
+        private readonly IStringLocalizer<GetPagedReportsValidator> _localizer;
 
-        public GetPagedMatchesValidator(IStringLocalizer<GetPagedMatchesValidator> localizer) {
+        public GetPagedReportsValidator(IStringLocalizer<GetPagedReportsValidator> localizer) {
             _localizer = localizer;
 
             RuleFor(x => x.PageNumber)
