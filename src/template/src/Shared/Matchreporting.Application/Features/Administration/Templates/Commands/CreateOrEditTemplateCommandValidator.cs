@@ -1,5 +1,6 @@
 using FluentValidation;
 using Welvevex.Matchreporting.Application.Features.Administration.Templates.Models;
+using Welvevex.Matchreporting.Core.Constants;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
 
@@ -9,7 +10,7 @@ public class CreateOrEditTemplateCommandValidator : AbstractValidator<CreateOrEd
     {
         RuleFor(x => x.Title).NotEmpty().MaximumLength(30);
         RuleFor(x => x.Description).MaximumLength(500);
-        RuleFor(x => x.Prefix).MaximumLength(5);
+        RuleFor(x => x.Prefix).MaximumLength(ValidationRuleConstants.TrimmedStringMaxLength_5);
         RuleFor(x => x.Form).SetValidator(new FormModelValidator());
     }
 }

@@ -1,4 +1,5 @@
 using FluentValidation;
+using Welvevex.Matchreporting.Core.Constants;
 
 namespace Welvevex.Matchreporting.Application.Features.Administration.Templates.Commands;
 
@@ -8,6 +9,6 @@ public class MakeSnapshotCommandValidator : AbstractValidator<MakeSnapshotComman
     {
         RuleFor(x => x.Title).NotEmpty().MaximumLength(70);
         RuleFor(x => x.Description).MaximumLength(500);
-        RuleFor(x => x.Prefix).MaximumLength(5);
+        RuleFor(x => x.Prefix).MaximumLength(ValidationRuleConstants.TrimmedStringMaxLength_5);
     }
 }
