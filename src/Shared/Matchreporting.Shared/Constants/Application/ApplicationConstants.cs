@@ -17,9 +17,9 @@ namespace Welvevex.Matchreporting.Application.Constants.Application
 
             public static string GetReportCacheKey(Guid reportId) => $"report/{reportId}";
 
-            public static string GetReportAnswersChacheKey(Guid reportId) => $"report/{reportId}/answers";
+            public static string GetReportAnswersCacheKey(Guid reportId) => $"report/{reportId}/answers";
 
-            public static string GetReportFilesChacheKey(Guid reportId) => $"report/{reportId}/files/";
+            public static string GetReportFilesCacheKey(Guid reportId) => $"report/{reportId}/files/";
 
             public static string GetTournamentCacheKey(string tournamentId) => "tournament/" + tournamentId;
         }
